@@ -17,7 +17,7 @@ namespace CardLogonClientSerive
     {
         SQLiteConnection conn;
 
-        string DBFileName = AppDomain.CurrentDomain.BaseDirectory + "Data\\CardLogonData.db";
+        string DBFileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "CardLogonData.db");
         private static Object objforlock = new Object();
         private bool connected;
         public static bool UseCard = true;

@@ -5,7 +5,8 @@ using System.Linq;
 namespace CardLogonClientSerive
 {
     /// <summary>
-    /// Add, AddByDate and Add(byte[]) have empty bodies, so log calls made elsewhere write nothing.
+    /// While NeedAddLog is on, each call appends a time-stamped line to a dated file in the Log
+    /// folder beside the exe.
     /// </summary>
     public static class lg
     {
@@ -13,11 +14,12 @@ namespace CardLogonClientSerive
         private static readonly Object obj2 = new object();
         public static bool NeedAddLog = false;
 
+        private static string LogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+
         /// <summary>
-        /// BaseDirectory normally ends with a separator, so the path contains a doubled backslash,
-        /// which Windows accepts.
+        /// Set while CheckDir runs: CheckDir logs its own failures through Add.
         /// </summary>
-        private static string LogPath = AppDomain.CurrentDomain.BaseDirectory +"\\Log";
+        private static bool checkingDir = false;
 
         /// <summary>
         /// Log from .net
@@ -25,6 +27,26 @@ namespace CardLogonClientSerive
         /// <param name="strLog">string for log</param>
         public static void Add(string strLog)
         {
+            if (!NeedAddLog)
+                return;
+            lock (obj)
+            {
+                if (checkingDir)
+                    return;
+                checkingDir = true;
+                bool dirOK = CheckDir();
+                checkingDir = false;
+                if (!dirOK)
+                    return;
+                try
+                {
+                    File.AppendAllText(Path.Combine(LogPath, DateTime.Now.ToString("yyyyMMdd") + ".log"),
+                        DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss ") + strLog + Environment.NewLine);
+                }
+                catch
+                {
+                }
+            }
         }
 
         /// <summary>
@@ -66,6 +88,7 @@ namespace CardLogonClientSerive
         /// <param name="args"></param>
         public static void AddByDate(string strLog,params object[] args)
         {
+            Add(string.Format(strLog, args));
         }
         /// <summary>
         /// Write Bytes
@@ -73,6 +96,10 @@ namespace CardLogonClientSerive
         /// <param name="Data"></param>
         public static void Add(byte[] Data)
         {
+            lock (obj2)
+            {
+                Add(BitConverter.ToString(Data));
+            }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace ChangePassword
 {
     class DataConn
     {
-        private string DBFileName = AppDomain.CurrentDomain.BaseDirectory + @"Data\CardLogonData.db";
+        private string DBFileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "CardLogonData.db");
 
         private bool connected;
 

@@ -17,9 +17,9 @@ namespace ClientConfig
     }
     class CardReg
     {
-        static string SoftKey = @"Software\MIREVIK\WinLogon\Record";       //软件自己的注册表项目
-        static string WinKey = @"Software\MIREVIK\WinLogon\WinConfig";      //版本和运行方式设置
-        static string CardKey = @"Software\MIREVIK\WinLogon\Config";     //CHECKSUM表
+        static string SoftKey = @"Software\YOWORFID\WinLogon\Record";       //软件自己的注册表项目
+        static string WinKey = @"Software\YOWORFID\WinLogon\WinConfig";      //版本和运行方式设置
+        static string CardKey = @"Software\YOWORFID\WinLogon\Config";     //CHECKSUM表
         public static bool WriteValue_WinConfig(string key, byte[] Data)
         {
             return WriteValue(key, Data, WinKey);

@@ -11,7 +11,7 @@ namespace ClientConfig
     {
         private static object objforlock = new object(); //专门用来loc线程锁的
 
-        string DBFileName = AppDomain.CurrentDomain.BaseDirectory + @"Data\CardLogonData.db";
+        string DBFileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "CardLogonData.db");
         SQLiteConnection conn;
         private bool connected = false;
         public bool DBOpen()

@@ -14,7 +14,7 @@ namespace ClientShow
     {
         private SQLiteConnection conn; //定义数据库连接
         private bool connected = false; //表示数据库是否连接的状态
-        private string DBFileName = AppDomain.CurrentDomain.BaseDirectory + "Data\\" + "CardLogonData.db";
+        private string DBFileName = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "CardLogonData.db");
 
         public bool DBOpen()
         {
