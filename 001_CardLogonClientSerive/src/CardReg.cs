@@ -265,6 +265,7 @@ namespace CardLogonClientSerive
 
 
                 object obj = key.GetValue("haltsec");
+                key.Close();
                 if (obj == null)
                 {
                     halt = 10;
@@ -304,6 +305,7 @@ namespace CardLogonClientSerive
 
 
                 object obj = key.GetValue(ValueName);
+                key.Close();
                 if (obj == null)
                 {
                     return "";
@@ -332,6 +334,7 @@ namespace CardLogonClientSerive
 
 
                 object obj = key.GetValue("CardType");
+                key.Close();
                 if (obj == null)
                 {
                     cardType = 0;
@@ -363,6 +366,7 @@ namespace CardLogonClientSerive
                 RegistryKey key = baseKey.CreateSubKey(LogonOn);
 
                 object obj = key.GetValue("LogonOn");
+                key.Close();
                 if (obj == null)
                 {
                     return 0;
@@ -404,6 +408,7 @@ namespace CardLogonClientSerive
                 RegistryKey key = baseKey.CreateSubKey(LogonOn);
 
                 object obj = key.GetValue("RecordID");
+                key.Close();
                 if (obj == null)
                 {
                     return 0;
@@ -427,6 +432,7 @@ namespace CardLogonClientSerive
                 RegistryKey key = baseKey.CreateSubKey(LogonOn);
 
                 object obj = key.GetValue("CurrentCardNo");
+                key.Close();
                 if (obj == null)
                 {
                     lg.Add("Get CurrentCardNo=null");
@@ -453,6 +459,7 @@ namespace CardLogonClientSerive
                 RegistryKey key = baseKey.CreateSubKey(LogonOn);
 
                 object obj = key.GetValue("LogonTime");
+                key.Close();
                 if (obj == null)
                 {
                     return "";
@@ -475,6 +482,7 @@ namespace CardLogonClientSerive
             {
                 RegistryKey key = baseKey.CreateSubKey(path);
                 object obj = key.GetValue(ValueName);
+                key.Close();
 
                 if (obj == null)
                 {
@@ -504,6 +512,7 @@ namespace CardLogonClientSerive
             {
                 RegistryKey key = baseKey.CreateSubKey(CardKey);
                 object obj = key.GetValue(CardNo);
+                key.Close();
 
                 if (obj == null)
                 {
@@ -535,6 +544,7 @@ namespace CardLogonClientSerive
 
 
                 object obj = key.GetValue("ConnSvrSec");
+                key.Close();
                 if (obj == null)
                 {
                     halt = 120;
@@ -585,6 +595,7 @@ namespace CardLogonClientSerive
                 }
 
                 object obj2 = key.GetValue("CardLeave");
+                key.Close();
                 if (obj2 == null)
                 {
                     Method2 = 0;

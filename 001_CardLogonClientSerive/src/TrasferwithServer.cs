@@ -291,7 +291,7 @@ namespace CardLogonClientSerive
                     lg.Add( img);
                     if (img != "")
                     {
-                        string localfile = AppDomain.CurrentDomain.BaseDirectory + "\\logoui.bmp";
+                        string localfile = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logoui.bmp");
                         string url = nettransfer.URL;
                         var lastc=url.Substring(url.Length - 1, 1);
                         if (!lastc.Equals("/"))

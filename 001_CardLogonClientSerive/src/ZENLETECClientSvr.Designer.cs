@@ -16,7 +16,9 @@ namespace CardLogonClientSerive
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            this.ServiceName = "Service1";
+            this.ServiceName = "YOWORFID Logon";
+            this.CanPauseAndContinue = true;
+            this.CanShutdown = true;
         }
     }
 }
