@@ -5,18 +5,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 
 namespace ServerStub
 {
-    public class CardServer
+    public class CardServer : LoopbackServer
     {
         private readonly StubData data;
-        private readonly TcpListener listener;
         private readonly Dictionary<string, string> pcGroups = new Dictionary<string, string>();
         private readonly Dictionary<string, DateTime> pcTicks = new Dictionary<string, DateTime>();
         private readonly HashSet<string> cardsConfirmed = new HashSet<string>();
@@ -28,38 +25,12 @@ namespace ServerStub
         public readonly List<Dictionary<string, string>> Records = new List<Dictionary<string, string>>();
 
         public CardServer(StubData data, int port)
+            : base(port)
         {
             this.data = data;
-            listener = new TcpListener(IPAddress.Loopback, port);
         }
 
-        public void Start()
-        {
-            listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = listener.AcceptTcpClient();
-                    }
-                    catch
-                    {
-                        return;
-                    }
-                    ThreadPool.QueueUserWorkItem(o => Serve(client));
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            listener.Stop();
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (NetworkStream stream = client.GetStream())

@@ -6,48 +6,19 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace ServerStub
 {
-    public class LdapServer
+    public class LdapServer : LoopbackServer
     {
         private readonly StubData data;
-        private readonly TcpListener listener;
 
         public LdapServer(StubData data, int port)
+            : base(port)
         {
             this.data = data;
-            listener = new TcpListener(IPAddress.Loopback, port);
-        }
-
-        public void Start()
-        {
-            listener.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = listener.AcceptTcpClient();
-                    }
-                    catch
-                    {
-                        return;
-                    }
-                    ThreadPool.QueueUserWorkItem(o => Serve(client));
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        public void Stop()
-        {
-            listener.Stop();
         }
 
         /// <summary>
@@ -135,7 +106,7 @@ namespace ServerStub
             return null;
         }
 
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (NetworkStream stream = client.GetStream())

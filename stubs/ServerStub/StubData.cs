@@ -4,6 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Newtonsoft.Json;
 
 namespace ServerStub
@@ -51,6 +54,47 @@ namespace ServerStub
             StubCard card = cards.FirstOrDefault(c => string.Equals(c.user, user, StringComparison.OrdinalIgnoreCase));
             return card == null ? null : card.password;
         }
+    }
+
+    /// <summary>
+    /// Accepts connections on 127.0.0.1 and serves each one on the thread pool.
+    /// </summary>
+    public abstract class LoopbackServer
+    {
+        private readonly TcpListener listener;
+
+        protected LoopbackServer(int port)
+        {
+            listener = new TcpListener(IPAddress.Loopback, port);
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    TcpClient client;
+                    try
+                    {
+                        client = listener.AcceptTcpClient();
+                    }
+                    catch
+                    {
+                        return;
+                    }
+                    ThreadPool.QueueUserWorkItem(o => Serve(client));
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public void Stop()
+        {
+            listener.Stop();
+        }
+
+        protected abstract void Serve(TcpClient client);
     }
 
     static class Program
