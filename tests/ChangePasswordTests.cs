@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using ChangePassword;
+using ServerStub;
 using Xunit;
 
 namespace Tests
@@ -43,6 +44,19 @@ namespace Tests
                 Helpers.Find<TextBox>(form, "edtNewpwd1").Text = "new-pw-1";
                 Helpers.Find<TextBox>(form, "edtNewpwd2").Text = "new-pw-2";
                 Assert.Equal("the password must be the same!", Helpers.MessageOf(() => change.PerformClick()));
+
+                // The server refuses the administrator account: its error reply has no account.
+                Helpers.Find<TextBox>(form, "edtNewpwd2").Text = "new-pw-1";
+                StubAccount admin = Helpers.Data.admin;
+                Helpers.Data.admin = new StubAccount();
+                try
+                {
+                    Assert.Equal("Get AD Authorize fail!", Helpers.MessageOf(() => change.PerformClick()));
+                }
+                finally
+                {
+                    Helpers.Data.admin = admin;
+                }
             }
             Helpers.CardOnReader(null);
         }

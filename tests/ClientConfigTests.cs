@@ -52,6 +52,19 @@ namespace Tests
                 Assert.Equal("连接成功！", Helpers.MessageOf(() => Click(form, "btnTest")));
                 Assert.True(groups.Enabled);
                 Assert.Equal(new[] { "Default", "Library", "Lab" }, new[] { groups.Items[0].ToString(), groups.Items[1].ToString(), groups.Items[2].ToString() });
+
+                // A server with no groups: connected, nothing to choose.
+                Dictionary<string, int> all = Helpers.Data.groups;
+                Helpers.Data.groups = new Dictionary<string, int>();
+                try
+                {
+                    Assert.Equal("连接成功！", Helpers.MessageOf(() => Click(form, "btnTest")));
+                    Assert.Equal(0, groups.Items.Count);
+                }
+                finally
+                {
+                    Helpers.Data.groups = all;
+                }
             }
         }
 
@@ -87,6 +100,8 @@ namespace Tests
             Helpers.Sql("delete from LogonCards");
             Helpers.Sql("insert into LogonCards (CardNo, CardHolderName, CardInfo) values ('3456789012', 'Carol', 'Q2Fyb2wncyBjYXJk')");
             Helpers.Sql("insert into LogonClient (CardNo, CardHolderName, ComputerName, ComputerLogonName, LogonTime, LogoutTime, TotalTime, LogonResult, ActionType, DataStatus) values ('1234567890', 'Alice', 'pc', 'alice', '2026-12-13 08:00:00', '2026-12-13 09:00:00', 60, 1, 1, 0)");
+            // The pending record is found also as the first query of a new connection.
+            Assert.Equal(1, new DataConn().GetRecordsWithoutUp().Tables[0].Rows.Count);
             using (FrmConfig form = Open("pc-sync"))
             {
                 Helpers.Find<TextBox>(form, "edtAddr").Text = Helpers.ServerUrl;

@@ -19,14 +19,19 @@ namespace Tests
         public static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
         private static CardServer server;
 
+        /// <summary>
+        /// The stand-ins' data, which a test may change while they run.
+        /// </summary>
+        public static StubData Data;
+
         public static CardServer Server()
         {
             if (server == null)
             {
-                StubData data = StubData.Load(Path.Combine(Dir, "stubdata.json"));
-                server = new CardServer(data, 35816);
+                Data = StubData.Load(Path.Combine(Dir, "stubdata.json"));
+                server = new CardServer(Data, 35816);
                 server.Start();
-                new LdapServer(data, 389).Start();
+                new LdapServer(Data, 389).Start();
             }
             return server;
         }

@@ -198,6 +198,12 @@ namespace Tests
                 Assert.Equal("2345678901", Helpers.Server().Records[before]["cardNo"]);
                 Assert.Equal(0L, Helpers.Sql("select count(*) from LogonCards where CardNo = '3456789012'"));
                 WaitFor(() => File.Exists(Path.Combine(Helpers.Dir, "logoui.bmp")));
+
+                // TryUpdate fills the binary copy of a card that lacks it, also when the column
+                // is already there (its ALTER then fails).
+                Helpers.Sql("insert into LogonCards (CardNo, CardHolderName, CardInfo) values ('4567890123', 'Dave', 'RGF2ZSdzIGNhcmQ=')");
+                new DataConn().TryUpdate();
+                Assert.Equal(1L, Helpers.Sql("select count(*) from LogonCards where CardNo = '4567890123' and CardInfoByte is not null"));
             }
             finally
             {

@@ -241,6 +241,13 @@ namespace CardLogonClientSerive
       {
 
         byte l = configkey[0];
+        // A key longer than 8 characters does not fit in the first 17 bytes: read all of it.
+        if (l > 16)
+        {
+          configkey = new byte[1 + l];
+          if (RFIDReader.YW_ReadReaderMemory(ReaderID, 0, 1 + l, configkey) <= 0)
+            return key;
+        }
         key = System.Text.Encoding.Unicode.GetString(configkey, 1, (int)l);
 
       }
@@ -452,6 +459,9 @@ namespace CardLogonClientSerive
       else
       {
         readSize = BitConverter.ToInt32(numarr, 0);
+        // A blank or corrupt card gives a length too short to hold the check byte.
+        if (readSize < 5)
+          return false;
         byte[] data = new byte[readSize - 4];
         if (RFIDReader.YW_EY5K_ReadUserFile(ReaderID, 0, 4, readSize - 4, ref readSize, data) <= 0)
         {

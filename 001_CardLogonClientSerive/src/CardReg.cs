@@ -27,21 +27,26 @@ namespace CardLogonClientSerive
 			bool ret = false;
 
 			RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+			RegistryKey key = null;
 			try
 			{
-				RegistryKey key = null;
 				// 创建新密钥。
 				key = baseKey.CreateSubKey(path);
 
 				// 然后我们添加一个值并关闭密钥。
 				key.SetValue(CardNo, Data, RegistryValueKind.Binary  );
-				key.Close();
 				ret = true;
 
 			}
 			catch 
 			{
 				
+			}
+			finally
+			{
+				if (key != null)
+					key.Close();
+				baseKey.Close();
 			}
 
 			return ret;
@@ -57,21 +62,26 @@ namespace CardLogonClientSerive
             bool ret = false;
 
             RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey key = null;
             try
             {
-                RegistryKey key = null;
                 // 创建新密钥。
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
                 key.SetValue(CardNo, Data, RegistryValueKind.DWord);
-                key.Close();
                 ret = true;
 
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (key != null)
+                    key.Close();
+                baseKey.Close();
             }
 
             return ret;
@@ -83,21 +93,26 @@ namespace CardLogonClientSerive
             bool ret = false;
 
             RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey key = null;
             try
             {
-                RegistryKey key = null;
                 // 创建新密钥。
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
                 key.SetValue(CardNo, Data, RegistryValueKind.QWord );
-                key.Close();
                 ret = true;
 
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (key != null)
+                    key.Close();
+                baseKey.Close();
             }
 
             return ret;
@@ -109,21 +124,26 @@ namespace CardLogonClientSerive
             bool ret = false;
 
             RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey key = null;
             try
             {
-                RegistryKey key = null;
                 // 创建新密钥。
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
                 key.SetValue(CardNo, Data, RegistryValueKind.DWord);
-                key.Close();
                 ret = true;
 
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (key != null)
+                    key.Close();
+                baseKey.Close();
             }
 
             return ret;
@@ -148,21 +168,26 @@ namespace CardLogonClientSerive
 			bool ret = false;
 
 			RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+			RegistryKey key = null;
 			try
 			{
-				RegistryKey key = null;
 				// 创建新密钥。
 				key = baseKey.CreateSubKey(path);
 
 				// 然后我们添加一个值并关闭密钥。
 				key.SetValue(Key, Data, RegistryValueKind.String);
-				key.Close();
 				ret = true;
 
 			}
 			catch 
 			{
 				
+			}
+			finally
+			{
+				if (key != null)
+					key.Close();
+				baseKey.Close();
 			}
 
 			return ret;
@@ -239,17 +264,22 @@ namespace CardLogonClientSerive
             bool ret = false;
 
             RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey key = null;
             try
             {
-                RegistryKey key = null;
                 key = baseKey.CreateSubKey(path);
                 key.DeleteValue(ValueName);
-                key.Close();
                 ret = true;
 
             }
             catch 
             {
+            }
+            finally
+            {
+                if (key != null)
+                    key.Close();
+                baseKey.Close();
             }
 
             return ret;
@@ -278,6 +308,10 @@ namespace CardLogonClientSerive
             catch
             {
                 halt = 10;
+            }
+            finally
+            {
+                baseKey.Close();
             }
 
             if (halt < 0)
@@ -319,6 +353,10 @@ namespace CardLogonClientSerive
             {
                 return "";
             }
+            finally
+            {
+                baseKey.Close();
+            }
 
 
 
@@ -348,6 +386,10 @@ namespace CardLogonClientSerive
             catch
             {
                 cardType = 0;
+            }
+            finally
+            {
+                baseKey.Close();
             }
 
 
@@ -379,6 +421,10 @@ namespace CardLogonClientSerive
             catch
             {
                 return 0;
+            }
+            finally
+            {
+                baseKey.Close();
             }
         }
 
@@ -422,6 +468,10 @@ namespace CardLogonClientSerive
             {
                 return 0;
             }
+            finally
+            {
+                baseKey.Close();
+            }
         }
 
         public static string GetCurrentCardNo()
@@ -449,6 +499,10 @@ namespace CardLogonClientSerive
                 lg.Add("Get CurrentCardNo exception null");
                 return "";
             }
+            finally
+            {
+                baseKey.Close();
+            }
         }
 
         public static string GetCurrentdt()
@@ -472,6 +526,10 @@ namespace CardLogonClientSerive
             catch
             {
                 return "";
+            }
+            finally
+            {
+                baseKey.Close();
             }
         }
 
@@ -501,6 +559,10 @@ namespace CardLogonClientSerive
             catch
             {
                 return 0;
+            }
+            finally
+            {
+                baseKey.Close();
             }
         }
 
@@ -532,6 +594,10 @@ namespace CardLogonClientSerive
             {
                 return null;
             }
+            finally
+            {
+                baseKey.Close();
+            }
         }
 
         public static int GetConnectServerSec()
@@ -557,6 +623,10 @@ namespace CardLogonClientSerive
             catch
             {
                 halt = 120;
+            }
+            finally
+            {
+                baseKey.Close();
             }
 
             if (halt < 30 || halt >= 600)
@@ -610,6 +680,10 @@ namespace CardLogonClientSerive
                 Edition = 0;
                 Method1 = 0;
                 Method2 = 0;
+            }
+            finally
+            {
+                baseKey.Close();
             }
 
             return ;

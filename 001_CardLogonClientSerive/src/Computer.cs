@@ -48,8 +48,8 @@ namespace CardLogonClientSerive
                     }
                 }
 
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
 
                 return strMac;
             }
@@ -77,8 +77,8 @@ namespace CardLogonClientSerive
                     strDiskId = (string)mo.Properties["Model"].Value;
                 }
 
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
 
                 return strDiskId;
             }
@@ -112,8 +112,8 @@ namespace CardLogonClientSerive
                     }
                 }
 
-                MOC = null;
-                MC = null;
+                MOC.Dispose();
+                MC.Dispose();
 
                 return strIP;
             }
@@ -157,8 +157,8 @@ namespace CardLogonClientSerive
                     strSystemType = mo["SystemType"].ToString();
                 }
 
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
 
                 return strSystemType;
             }
@@ -184,8 +184,8 @@ namespace CardLogonClientSerive
                 strTotalPhysicalMemory = mo["TotalPhysicalMemory"].ToString();
             }
 
-            moc = null;
-            mc = null;
+            moc.Dispose();
+            mc.Dispose();
 
             return strTotalPhysicalMemory;
         }
@@ -250,8 +250,8 @@ namespace CardLogonClientSerive
                         // disk-only branch.
                         cpuInfo = mo.Properties["ProcessorId"].Value.ToString();
                     }
-                    moc = null;
-                    cimobject = null;
+                    moc.Dispose();
+                    cimobject.Dispose();
                     // The last processor's ProcessorId followed by the disk model. On any failure
                     // the disk model alone is used.
                     cpuid = cpuInfo + GetDiskID();

@@ -91,7 +91,8 @@ namespace CardLogonClientSerive
         {
             string strsql;
             // Adds the BLOB column to databases that lack it. When the column already exists the
-            // statement fails, and ExecuteCMD handles that error.
+            // statement fails, and ExecuteCMD handles that error by closing the connection, which
+            // GetQuery reopens.
             strsql = @"ALTER TABLE LogonCards ADD COLUMN CardInfoByte BLOB(300) ";
             ExecuteCMD(strsql);
             // Only rows that still lack the binary copy and have non-empty text are converted.
@@ -199,8 +200,9 @@ namespace CardLogonClientSerive
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        lg.Add(ex.ToString());
                         connected = false;
                         DBClose();
                     }
@@ -246,10 +248,11 @@ namespace CardLogonClientSerive
 
         public DataSet GetQuery(string strcmd)
         {
-            // Unlike the other query methods this one never opens the connection. When not
-            // connected, or on error, it returns a DataSet with no tables; errors are neither
-            // logged nor reset the flag.
+            // Opens lazily like the other query methods. When opening fails, or on error, it
+            // returns a DataSet with no tables; errors are logged but do not reset the flag.
             DataSet da = new DataSet();
+            if (!connected)
+                DBOpen();
             lock (objforlock)
             {
                 if (connected)
@@ -262,8 +265,9 @@ namespace CardLogonClientSerive
                             dr.Fill(da);
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        lg.Add(ex.ToString());
                     }
                 }
             }
@@ -500,14 +504,22 @@ namespace CardLogonClientSerive
         private int UpdateCardInfoByte(string CardNo, string CardInfo)
         {
             int iret = 0;
-            // Uses conn directly, without the lock and without opening it, so the connection must
-            // already be open.
+            // Like the other commands, it reopens a connection that an earlier failed command
+            // closed, and runs under the lock.
             byte[] cardinfobyte = hextobytes(CardInfo);
             string strsql = string.Format(@"update LogonCards set CardInfoByte=@infobyte where CardNo = '{0}'", SqlText(CardNo));
-            using (SQLiteCommand objCmd = new SQLiteCommand(strsql, this.conn))
+            if (!connected)
+                DBOpen();
+            lock (objforlock)
             {
-                objCmd.Parameters.Add(new SQLiteParameter("infobyte", cardinfobyte));
-                iret=objCmd.ExecuteNonQuery();
+                if (connected)
+                {
+                    using (SQLiteCommand objCmd = new SQLiteCommand(strsql, this.conn))
+                    {
+                        objCmd.Parameters.Add(new SQLiteParameter("infobyte", cardinfobyte));
+                        iret=objCmd.ExecuteNonQuery();
+                    }
+                }
             }
             return iret;
         }

@@ -23,14 +23,23 @@ namespace CardLogonClientSerive
         System.Timers.Timer t = new System.Timers.Timer(1000 * CardReg.GetConnectServerSec());
 
         DataConn Conn;
+
+        /// <summary>
+        /// 1 while a sync runs.
+        /// </summary>
+        int syncing = 0;
+
         public TrasferwithServer(DataConn conn)
         {
             Conn = conn;
             t.AutoReset = true;
-            // Each tick runs on its own task, so a slow server round-trip does not delay the next
-            // tick and two syncs can overlap.
+            // Each tick runs on its own task, so a slow server round-trip does not delay the timer;
+            // a tick that comes while the previous sync still runs is skipped, so syncs never
+            // overlap.
             t.Elapsed += (o, e) =>
             {
+                if (Interlocked.CompareExchange(ref syncing, 1, 0) != 0)
+                    return;
 
                 Task t = new Task(() =>
                 {
@@ -58,6 +67,7 @@ namespace CardLogonClientSerive
                     lg.Add(  "UPAllCard");
                     UPAllCard(Conn);
                 });
+                t.ContinueWith(done => Interlocked.Exchange(ref syncing, 0));
                 t.Start();
 
             };
@@ -94,7 +104,7 @@ namespace CardLogonClientSerive
                 nettransfer.URL = CardReg.GetUrl();
                 foreach ( DataRow dr in ds.Tables[0].Rows   )
                 {
-                    // A failure on one row is swallowed so the remaining rows are still sent; that
+                    // A failure on one row is logged so the remaining rows are still sent; that
                     // row stays unsent and is retried on a later tick.
                     try
                     {
@@ -128,8 +138,8 @@ namespace CardLogonClientSerive
                         }
 
                     }
-                    catch {
-                        
+                    catch (Exception ex) {
+                        lg.Add(ex.ToString());
                     }
 
                 }
@@ -312,7 +322,7 @@ namespace CardLogonClientSerive
                             lg.Add(  "start down file ok" );
 
                             CardReg.WriteValue_WinConfig("ImageFilePath", localfile);
-
+                            webClient.Dispose();
                         });
 
                         // The logo always goes to logoui.bmp in the service folder, overwriting

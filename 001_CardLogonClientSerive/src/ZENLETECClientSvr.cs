@@ -84,7 +84,7 @@ namespace CardLogonClientSerive
 
         private void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
-            lg.Add(e.ToString());
+            lg.Add(e.ExceptionObject.ToString());
         }
 
 

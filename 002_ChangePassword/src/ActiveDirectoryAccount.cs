@@ -24,15 +24,16 @@ namespace ChangePassword
 
             try
             {
-                DirectoryEntry de = new DirectoryEntry("LDAP://" + Domain,
-                    UserAccount, UserPassWord, AuthenticationTypes.Secure);
-                DirectorySearcher deSearch = new DirectorySearcher(de);
-
-                deSearch.Filter = "(&(objectClass=user)(sAMAccountName=" + EscapeLdapFilter(UserAccount) + "))";
-                SearchResult results = deSearch.FindOne();
-                if (results!=null)
+                using (DirectoryEntry de = new DirectoryEntry("LDAP://" + Domain,
+                    UserAccount, UserPassWord, AuthenticationTypes.Secure))
+                using (DirectorySearcher deSearch = new DirectorySearcher(de))
                 {
-                    result = true;
+                    deSearch.Filter = "(&(objectClass=user)(sAMAccountName=" + EscapeLdapFilter(UserAccount) + "))";
+                    SearchResult results = deSearch.FindOne();
+                    if (results!=null)
+                    {
+                        result = true;
+                    }
                 }
             }
             catch (Exception ex)
@@ -58,17 +59,23 @@ namespace ChangePassword
 
             try
             {
-                DirectoryEntry de = new DirectoryEntry("LDAP://" + Domain,
-                    AdministratorAccount, AdministratorPassWord, AuthenticationTypes.Secure);
-                DirectorySearcher deSearch = new DirectorySearcher(de);
+                using (DirectoryEntry de = new DirectoryEntry("LDAP://" + Domain,
+                    AdministratorAccount, AdministratorPassWord, AuthenticationTypes.Secure))
+                using (DirectorySearcher deSearch = new DirectorySearcher(de))
+                {
+                    deSearch.Filter = "(&(objectClass=user)(sAMAccountName=" + EscapeLdapFilter(UserAccount) + "))";
+                    SearchResult results = deSearch.FindOne();
+                    if (results == null)
+                    {
+                        ErrorInfo = "account not found";
+                        return false;
+                    }
 
-                deSearch.Filter = "(&(objectClass=user)(sAMAccountName=" + EscapeLdapFilter(UserAccount) + "))";
-                SearchResult results = deSearch.FindOne();
+                    using (DirectoryEntry entryToUpdate = results.GetDirectoryEntry())
+                        entryToUpdate.Invoke("SetPassword", new object[] { UserNewPassWord });
 
-                DirectoryEntry entryToUpdate = results.GetDirectoryEntry();
-                entryToUpdate.Invoke("SetPassword", new object[] { UserNewPassWord });
-
-                result = true;
+                    result = true;
+                }
             }
             catch (Exception ex)
             {

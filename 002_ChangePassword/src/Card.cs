@@ -61,6 +61,13 @@ namespace ChangePassword
             if (RFIDReader.YW_ReadReaderMemory(ReaderID, 0x00, sizeof(char) * 8 + 1, str) > 0)
             {
                 byte count = str[0];
+                // 超过8个字符的配置信息不在前17字节内，按存储的长度整段读取
+                if (count > sizeof(char) * 8)
+                {
+                    str = new byte[count + 1];
+                    if (RFIDReader.YW_ReadReaderMemory(ReaderID, 0x00, count + 1, str) <= 0)
+                        return key;
+                }
                 key = System.Text.Encoding.Unicode.GetString(str, 1, count);
             }
             return key;
@@ -262,6 +269,8 @@ namespace ChangePassword
             if (RFIDReader.YW_EY5K_ReadUserFile(ReaderID, 0, 0, 4, ref len, lenbytes) <= 0)
                 return false;
             len = BitConverter.ToInt32(lenbytes, 0);
+            if (len < 5) //空卡或坏卡，长度放不下校验位
+                return false;
             byte[] rdata = new byte[len - 4];
             if (RFIDReader.YW_EY5K_ReadUserFile(ReaderID, 0, 4, len - 4, ref len, rdata) <= 0)
                 return false;

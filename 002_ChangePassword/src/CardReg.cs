@@ -26,15 +26,21 @@ namespace ChangePassword
 
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(path);
+                rkey = HKLM.CreateSubKey(path);
                 rkey.SetValue(CardNo, Data, RegistryValueKind.Binary);
-                rkey.Close();
                 result = true;
             }
             catch
             {
+            }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
             }
 
             return result;
@@ -51,15 +57,21 @@ namespace ChangePassword
 
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(path);
+                rkey = HKLM.CreateSubKey(path);
                 rkey.SetValue(CardNo, Data, RegistryValueKind.DWord);
-                rkey.Close();
                 result = true;
             }
             catch
             {
+            }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
             }
 
             return result;
@@ -77,15 +89,21 @@ namespace ChangePassword
 
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(path);
+                rkey = HKLM.CreateSubKey(path);
                 rkey.SetValue(Key, Data, RegistryValueKind.String);
-                rkey.Close();
                 result = true;
             }
             catch
             {
+            }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
             }
 
             return result;
@@ -146,15 +164,21 @@ namespace ChangePassword
 
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(path);
+                rkey = HKLM.CreateSubKey(path);
                 rkey.DeleteValue(ValueName);
-                rkey.Close();
                 result = true;
             }
             catch
             {
+            }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
             }
             return result;
         }
@@ -168,9 +192,10 @@ namespace ChangePassword
         {
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
+                rkey = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
 
                 Object obj = rkey.GetValue(ValueName);
                 if (obj == null)
@@ -182,15 +207,22 @@ namespace ChangePassword
             {
                 return "";
             }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
+            }
         }
 
         public static byte[] GetbytesValue(string CardNo)
         {
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, 
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
+                rkey = HKLM.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
 
                 Object obj = rkey.GetValue(CardNo);
                 if (obj == null)
@@ -201,15 +233,22 @@ namespace ChangePassword
             {
                 return null;
             }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
+            }
         }
 
         public static void GetValue(out int Edition, out int Method1, out int Method2)
         {
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rkey = null;
             try
             {
-                RegistryKey rkey = HKLM.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
+                rkey = HKLM.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
 
                 Object obj = rkey.GetValue("Edition");
                 if (obj == null)
@@ -232,6 +271,12 @@ namespace ChangePassword
                 Edition = (Int32)0;
                 Method1 = (Int32)0;
                 Method2 = (Int32)0;
+            }
+            finally
+            {
+                if (rkey != null)
+                    rkey.Close();
+                HKLM.Close();
             }
         }
     }

@@ -75,18 +75,19 @@ namespace ChangePassword
             Graphics g = pevent.Graphics;
             Rectangle r = this.ClientRectangle;
             //背景清空
-            g.FillRectangle(new SolidBrush(this.Parent.BackColor), r);
+            using (SolidBrush back = new SolidBrush(this.Parent.BackColor))
+                g.FillRectangle(back, r);
 
             if (this.Checked)
             {
                 //字体颜色赋予绿色 显示文本为已连接
-                g.DrawString(this.connecttext, this.Font, new SolidBrush(Color.Green), 1, 5);
+                g.DrawString(this.connecttext, this.Font, Brushes.Green, 1, 5);
                 g.DrawImage(ChangePassword.Properties.Resources._checked, new Point(r.Width - 32, 1));
             }
             else
             {
                 //字体颜色赋予红色 显示文本为未连接
-                g.DrawString(this.disconnecttext, this.Font, new SolidBrush(Color.Red), 1, 5);
+                g.DrawString(this.disconnecttext, this.Font, Brushes.Red, 1, 5);
                 if (this.testing)
                 {
                     g.DrawImage(ChangePassword.Properties.Resources.testing, new Point(r.Width - 32, 1));

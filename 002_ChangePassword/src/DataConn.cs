@@ -30,6 +30,8 @@ namespace ChangePassword
             }
             catch (Exception)
             {
+                if (conn != null)
+                    conn.Dispose();
                 connected = false;
             }
 
@@ -255,17 +257,14 @@ namespace ChangePassword
         /// <returns></returns>
         private int UpdateCardInfoByte(string CardNo, string CardInfo)
         {
-            //更新二进制数据
+            //更新二进制数据，与其他命令一样先打开连接并加锁
             int r = 0;
             byte[] bytes = hextobytes(CardInfo);
             string sql = "update LogonCards set CardInfoByte=@infobyte where CardNo = @CardNo";
 
-            using (SQLiteCommand sc = new SQLiteCommand(sql, conn))
-            {
-                sc.Parameters.Add(new SQLiteParameter("infobyte", bytes));
-                sc.Parameters.Add(new SQLiteParameter("@CardNo", CardNo));
-                r = sc.ExecuteNonQuery();
-            }
+            r = ExecuteCMD(sql,
+                new SQLiteParameter("infobyte", bytes),
+                new SQLiteParameter("@CardNo", CardNo));
             return r;
         }
         /// <summary>

@@ -166,8 +166,9 @@ namespace ChangePassword
                 string temp1 = "";
                 dit.TryGetValue("UserName", out temp);
                 dit.TryGetValue("Pwd", out temp1);
-                ADAdminUser = DecodeFromBase64(temp);
-                ADPwd = DecodeFromBase64(temp1);
+                // An error reply has neither key: decode them as empty.
+                ADAdminUser = DecodeFromBase64(temp ?? "");
+                ADPwd = DecodeFromBase64(temp1 ?? "");
 
                 dit.TryGetValue("result", out result);
 

@@ -51,14 +51,16 @@ namespace ClientConfig
             return Booking;
         }
         /// <summary>
-        /// Returns the seconds as decimal text, the form the other string fields use.
+        /// Returns the seconds as decimal text, the form the other string fields use, or "" when
+        /// the text is not a time.
         /// </summary>
         public static string tounixtime(string time)
         {
             DateTime d;
             // The text must match "yyyy-MM-dd HH:mm" exactly, for example "2015-03-02 14:05", in
             // invariant culture, with no seconds or zone.
-            DateTime.TryParseExact(time, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out d);
+            if (!DateTime.TryParseExact(time, "yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out d))
+                return "";
             return timestamp(d).ToString();
         }
         /// <summary>

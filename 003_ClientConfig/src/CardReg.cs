@@ -33,16 +33,22 @@ namespace ClientConfig
             var res = false;
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path);
+                rk = HKLM.CreateSubKey(path);
                 rk.SetValue(CardNo, Data, RegistryValueKind.Binary);
-                rk.Close();
                 res = true;
             }
             catch
             {
                 //以管理员身份运行加密部件。
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
             }
             return res;
         }
@@ -55,16 +61,22 @@ namespace ClientConfig
             bool res = false;
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path);
+                rk = HKLM.CreateSubKey(path);
                 rk.SetValue(CardNo, Data, RegistryValueKind.DWord);
-                rk.Close();
                 res = true;
             }
             catch
             {
                 //以管理员身份运行加密部件。
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
             }
             return res;
         }
@@ -77,16 +89,22 @@ namespace ClientConfig
             bool res = false;
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path);
+                rk = HKLM.CreateSubKey(path);
                 rk.SetValue(Key, Data, RegistryValueKind.String);
-                rk.Close();
                 res = true;
             }
             catch
             {
                 //以管理员身份运行加密部件。
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
             }
             return res;
         }
@@ -196,16 +214,22 @@ namespace ClientConfig
             bool res = false;
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
               Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path);
+                rk = HKLM.CreateSubKey(path);
                 rk.DeleteValue(ValueName);
-                rk.Close();
                 res = true;
             }
             catch
             {
                 //以管理员身份运行加密部件。
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
             }
             return res;
         }
@@ -217,9 +241,10 @@ namespace ClientConfig
         {
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
+                rk = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
                 Object o = rk.GetValue(ValueName);
                 if (o == null)
                     return "";
@@ -230,15 +255,22 @@ namespace ClientConfig
             {
                 return "";
             }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
+            }
         }
         public static int GetIntValue(string ValueName, int defaultval = 0)
         {
             string path = WinKey;
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
+                rk = HKLM.CreateSubKey(path, RegistryKeyPermissionCheck.ReadSubTree);
                 Object o = rk.GetValue(ValueName);
                 if (o == null)
                     return defaultval;
@@ -249,15 +281,22 @@ namespace ClientConfig
             {
                 return defaultval;
             }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
+            }
         }
 
         public static byte[] GetbytesValue(string CardNo)
         {
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
+                rk = HKLM.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
                 Object o = rk.GetValue(CardNo);
                 if (o == null)
                     return null;
@@ -268,14 +307,21 @@ namespace ClientConfig
             {
                 return null;
             }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
+            }
         }
         public static void GetValue(out int Edition, out int Method1, out int Method2)
         {
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey rk = null;
             try
             {
-                RegistryKey rk = HKLM.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
+                rk = HKLM.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
                 Object o1 = rk.GetValue("Edition");
                 if (o1 == null)
                     Edition = 0;
@@ -297,6 +343,12 @@ namespace ClientConfig
                 Edition = 0;
                 Method1 = 0;
                 Method2 = 0;
+            }
+            finally
+            {
+                if (rk != null)
+                    rk.Close();
+                HKLM.Close();
             }
         }
     }

@@ -19,8 +19,8 @@ namespace ClientConfig
                 {
                     cpuInfo = mo.Properties["ProcessorId"].Value.ToString();
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 cpuid = cpuInfo + GetDiskID();
             }
             catch
@@ -45,8 +45,8 @@ namespace ClientConfig
                         break;
                     }
                 }
-                moc2 = null;
-                mc = null;
+                moc2.Dispose();
+                mc.Dispose();
                 return macAddress;
             }
             catch
@@ -67,8 +67,8 @@ namespace ClientConfig
                 {
                     HDid = (string)mo.Properties["Model"].Value;
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return HDid;
             }
             catch
@@ -95,8 +95,8 @@ namespace ClientConfig
                         break;
                     }
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return strIP;
             }
             catch
@@ -143,8 +143,8 @@ namespace ClientConfig
                     st = mo["SystemType"].ToString();
 
                 }
-                moc = null;
-                mc = null;
+                moc.Dispose();
+                mc.Dispose();
                 return st;
             }
             catch
@@ -163,8 +163,8 @@ namespace ClientConfig
                 st = mo["TotalPhysicalMemory"].ToString();
 
             }
-            moc = null;
-            mc = null;
+            moc.Dispose();
+            mc.Dispose();
             return st;
         }
         public static string GetDomain()

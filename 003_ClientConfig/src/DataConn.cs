@@ -150,6 +150,8 @@ namespace ClientConfig
         public DataSet GetQuery(string strcmd)
         {
             DataSet ds = new DataSet();
+            if (!connected)
+                DBOpen();
             lock (objforlock)
             {
                 if (connected)
@@ -234,11 +236,20 @@ namespace ClientConfig
             var infobyte = hextobytes(CardInfo);
             var sql = "update LogonCards set CardInfoByte=@infobyte where CardNo = @cardno";
 
-            using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+            //与其他命令一样：连接断开时重新打开，并加锁执行
+            if (!connected)
+                DBOpen();
+            lock (objforlock)
             {
-                cmd.Parameters.Add(new SQLiteParameter("infobyte", infobyte));
-                cmd.Parameters.Add(new SQLiteParameter("cardno", CardNo ?? ""));
-                ret = cmd.ExecuteNonQuery();
+                if (connected)
+                {
+                    using (SQLiteCommand cmd = new SQLiteCommand(sql, conn))
+                    {
+                        cmd.Parameters.Add(new SQLiteParameter("infobyte", infobyte));
+                        cmd.Parameters.Add(new SQLiteParameter("cardno", CardNo ?? ""));
+                        ret = cmd.ExecuteNonQuery();
+                    }
+                }
             }
             return ret;
         }

@@ -167,7 +167,8 @@ namespace ClientConfig
                     if (dict.ContainsKey("groups"))
                     {
                         // "groups" is a JSON object of group name to numeric id. The selection is
-                        // the last entry whose id equals nowgroupid, or index 0 if none matches.
+                        // the last entry whose id equals nowgroupid, or index 0 if none matches;
+                        // an empty map leaves nothing to select.
                         Dictionary<string, int> allgroup = JsonConvert.DeserializeObject<Dictionary<string, int>>(dict["groups"]);
 
                         allpcgroup.Clear();
@@ -186,7 +187,8 @@ namespace ClientConfig
                         // selected group to the server only while it is enabled, which happens
                         // only after a test that returned a "groups" map.
                         cbGroup.Enabled = true;
-                        cbGroup.SelectedIndex = selectindex;
+                        if (cbGroup.Items.Count > 0)
+                            cbGroup.SelectedIndex = selectindex;
                     }
                     MessageBox.Show(connectok);
                     return;
@@ -448,7 +450,7 @@ namespace ClientConfig
             Conn.DBOpen();
             // The button stays disabled while syncing because the loops call Application.DoEvents,
             // which would otherwise let a second click start a nested sync. The finally block
-            // re-enables it and hides the bar even when a step throws.
+            // closes the database, re-enables the button and hides the bar even when a step throws.
             btnData.Enabled = false;
             nettransfer.URL = edtAddr.Text.Trim();
             try
@@ -461,6 +463,7 @@ namespace ClientConfig
             }
             finally
             {
+                Conn.DBClose();
                 pb.Visible = false;
                 btnData.Enabled = true;
             }

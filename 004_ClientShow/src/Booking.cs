@@ -23,13 +23,13 @@ namespace ClientShow
         public string CardInfo;
 
         /// <summary>
-        /// Parse failure is ignored, leaving DateTime.MinValue, whose offset from 1970 is negative
-        /// and wraps in the uint cast.
+        /// Text that is not a "yyyy-MM-dd HH:mm" time gives "", which matches no booking.
         /// </summary>
         public static String tounixtime(String time)
         {
             DateTime dateTime;
-            DateTime.TryParseExact(time, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime);
+            if (!DateTime.TryParseExact(time, "yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out dateTime))
+                return "";
 
             return timestamp(dateTime).ToString();
         }

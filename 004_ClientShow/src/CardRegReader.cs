@@ -36,16 +36,22 @@ namespace ClientShow
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey myreg_c = null;
             try
             {
-                RegistryKey myreg_c = OpenLocalMachine.CreateSubKey(path);
+                myreg_c = OpenLocalMachine.CreateSubKey(path);
                 myreg_c.SetValue(CardNo, Data, RegistryValueKind.Binary);
-                myreg_c.Close();
                 rbRtn = true;
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (myreg_c != null)
+                    myreg_c.Close();
+                OpenLocalMachine.Close();
             }
             return rbRtn;
         }
@@ -65,16 +71,22 @@ namespace ClientShow
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey myreg_c = null;
             try
             {
-                RegistryKey myreg_c = OpenLocalMachine.CreateSubKey(path);
+                myreg_c = OpenLocalMachine.CreateSubKey(path);
                 myreg_c.SetValue(CardNo, Data, RegistryValueKind.DWord);
-                myreg_c.Close();
                 rbRtn = true;
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (myreg_c != null)
+                    myreg_c.Close();
+                OpenLocalMachine.Close();
             }
             return rbRtn;
         }
@@ -91,16 +103,22 @@ namespace ClientShow
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey myreg_c = null;
             try
             {
-                RegistryKey myreg_c = OpenLocalMachine.CreateSubKey(path);
+                myreg_c = OpenLocalMachine.CreateSubKey(path);
                 myreg_c.SetValue(Key, Data, RegistryValueKind.String);
-                myreg_c.Close();
                 rbRtn = true;
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (myreg_c != null)
+                    myreg_c.Close();
+                OpenLocalMachine.Close();
             }
             return rbRtn;
         }
@@ -167,16 +185,22 @@ namespace ClientShow
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
+            RegistryKey myreg_c = null;
             try
             {
-                RegistryKey myreg_c = OpenLocalMachine.CreateSubKey(path);
+                myreg_c = OpenLocalMachine.CreateSubKey(path);
                 myreg_c.DeleteValue(ValueName);
-                myreg_c.Close();
                 rbRtn = true;
             }
             catch
             {
 
+            }
+            finally
+            {
+                if (myreg_c != null)
+                    myreg_c.Close();
+                OpenLocalMachine.Close();
             }
             return rbRtn;
         }
@@ -194,12 +218,13 @@ namespace ClientShow
         {
             RegistryKey RootKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
 
+            RegistryKey reg_c = null;
             try
             {
 
                     // ReadSubTree only governs checks on the returned handle; the key is still
                     // created when missing.
-                    RegistryKey reg_c = RootKey.CreateSubKey(path,RegistryKeyPermissionCheck.ReadSubTree);
+                    reg_c = RootKey.CreateSubKey(path,RegistryKeyPermissionCheck.ReadSubTree);
 
                     Object strRegValue = reg_c.GetValue(ValueName);
                     if (strRegValue == null)
@@ -219,6 +244,12 @@ namespace ClientShow
             {
                 return "";
             }
+            finally
+            {
+                if (reg_c != null)
+                    reg_c.Close();
+                RootKey.Close();
+            }
 
         }
 
@@ -230,10 +261,11 @@ namespace ClientShow
         {
             RegistryKey RootKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
 
+            RegistryKey reg_c = null;
             try
             {
 
-                RegistryKey reg_c = RootKey.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
+                reg_c = RootKey.CreateSubKey(CardKey, RegistryKeyPermissionCheck.ReadSubTree);
 
                 Object strRegValue = reg_c.GetValue(CardNo);
                 if (strRegValue == null)
@@ -251,6 +283,12 @@ namespace ClientShow
             {
                 return null;
             }
+            finally
+            {
+                if (reg_c != null)
+                    reg_c.Close();
+                RootKey.Close();
+            }
 
         }
 
@@ -263,10 +301,11 @@ namespace ClientShow
         {
             RegistryKey RootKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
 
+            RegistryKey reg_c = null;
             try
             {
                
-                    RegistryKey reg_c = RootKey.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
+                    reg_c = RootKey.CreateSubKey(WinKey, RegistryKeyPermissionCheck.ReadSubTree);
 
                     Object strRegValue = reg_c.GetValue("Edition");
                     if (strRegValue == null)
@@ -303,6 +342,12 @@ namespace ClientShow
                 Edition = 0;
                 Method1 = 0;
                 Method2 = 0;
+            }
+            finally
+            {
+                if (reg_c != null)
+                    reg_c.Close();
+                RootKey.Close();
             }
         }
 

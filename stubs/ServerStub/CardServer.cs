@@ -194,7 +194,7 @@ namespace ServerStub
             lock (this)
             {
                 StubCard card = data.FindCard(Value(request, "CardNo"));
-                if (mode == "GetAD")
+                if (mode == "GetAD" && !string.IsNullOrEmpty(data.admin.user))
                 {
                     reply["result"] = "true";
                     reply["UserName"] = Encode(data.admin.user);
