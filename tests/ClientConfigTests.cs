@@ -78,7 +78,7 @@ namespace Tests
                 Helpers.MessageOf(() => Click(form, "btnTest"));
                 Helpers.Find<ComboBox>(form, "cbGroup").SelectedIndex = 1;
                 Helpers.Find<NumericUpDown>(form, "edtSec").Value = 45;
-                Assert.Equal("保存成功！", Helpers.MessageOf(() => Click(form, "button2")));
+                Assert.Equal("保存成功！", Helpers.MessageOf(() => Click(form, "btnSave")));
             }
             // ChangePassword reads the same keys as ClientConfig writes.
             Assert.Equal(Helpers.ServerUrl, ChangePassword.CardReg.GetUrl());

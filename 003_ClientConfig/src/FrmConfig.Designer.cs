@@ -16,55 +16,55 @@ namespace ClientConfig
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmConfig));
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lbAddr = new System.Windows.Forms.Label();
+            this.lbGroup = new System.Windows.Forms.Label();
             this.edtAddr = new System.Windows.Forms.TextBox();
             this.btnTest = new System.Windows.Forms.Button();
-            this.button2 = new System.Windows.Forms.Button();
-            this.button3 = new System.Windows.Forms.Button();
+            this.btnSave = new System.Windows.Forms.Button();
+            this.btnClose = new System.Windows.Forms.Button();
             this.btnData = new System.Windows.Forms.Button();
             this.pb = new System.Windows.Forms.ProgressBar();
-            this.label3 = new System.Windows.Forms.Label();
+            this.lbComputerID = new System.Windows.Forms.Label();
             this.edtComputerID = new System.Windows.Forms.TextBox();
-            this.lbUsername = new System.Windows.Forms.Label();
+            this.lbPwd = new System.Windows.Forms.Label();
             this.edtpwd = new System.Windows.Forms.TextBox();
-            this.label4 = new System.Windows.Forms.Label();
+            this.lbUser = new System.Windows.Forms.Label();
             this.edtuser = new System.Windows.Forms.TextBox();
-            this.label5 = new System.Windows.Forms.Label();
+            this.lbDomain = new System.Windows.Forms.Label();
             this.edtdomain = new System.Windows.Forms.TextBox();
             this.cbGroup = new System.Windows.Forms.ComboBox();
             this.cbBeep = new System.Windows.Forms.CheckBox();
-            this.label6 = new System.Windows.Forms.Label();
+            this.lbSec = new System.Windows.Forms.Label();
             this.edtSec = new System.Windows.Forms.NumericUpDown();
-            this.label7 = new System.Windows.Forms.Label();
+            this.lbSecUnit = new System.Windows.Forms.Label();
             this.cbEdit = new System.Windows.Forms.CheckBox();
             this.edtidlesec = new System.Windows.Forms.NumericUpDown();
-            this.label9 = new System.Windows.Forms.Label();
-            this.label8 = new System.Windows.Forms.Label();
-            this.button1 = new System.Windows.Forms.Button();
+            this.lbIdleSecUnit = new System.Windows.Forms.Label();
+            this.lbIdleSec = new System.Windows.Forms.Label();
+            this.btnDownEEP = new System.Windows.Forms.Button();
             ((System.ComponentModel.ISupportInitialize)(this.edtSec)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.edtidlesec)).BeginInit();
             this.SuspendLayout();
             // 
-            // label1
+            // lbAddr
             // 
-            this.label1.Location = new System.Drawing.Point(3, 71);
-            this.label1.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(119, 20);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "网址:";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbAddr.Location = new System.Drawing.Point(3, 71);
+            this.lbAddr.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbAddr.Name = "lbAddr";
+            this.lbAddr.Size = new System.Drawing.Size(119, 20);
+            this.lbAddr.TabIndex = 0;
+            this.lbAddr.Text = "网址:";
+            this.lbAddr.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
-            // label2
+            // lbGroup
             // 
-            this.label2.Location = new System.Drawing.Point(7, 119);
-            this.label2.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(114, 20);
-            this.label2.TabIndex = 1;
-            this.label2.Text = "计算机组:";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbGroup.Location = new System.Drawing.Point(7, 119);
+            this.lbGroup.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbGroup.Name = "lbGroup";
+            this.lbGroup.Size = new System.Drawing.Size(114, 20);
+            this.lbGroup.TabIndex = 1;
+            this.lbGroup.Text = "计算机组:";
+            this.lbGroup.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtAddr
             // 
@@ -82,27 +82,27 @@ namespace ClientConfig
             this.btnTest.TabIndex = 4;
             this.btnTest.Text = "测试连接";
             this.btnTest.UseVisualStyleBackColor = true;
-            this.btnTest.Click += new System.EventHandler(this.button1_Click);
+            this.btnTest.Click += new System.EventHandler(this.btnTest_Click);
             // 
-            // button2
+            // btnSave
             // 
-            this.button2.Location = new System.Drawing.Point(369, 365);
-            this.button2.Name = "button2";
-            this.button2.Size = new System.Drawing.Size(99, 40);
-            this.button2.TabIndex = 5;
-            this.button2.Text = "保存";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new System.EventHandler(this.button2_Click);
+            this.btnSave.Location = new System.Drawing.Point(369, 365);
+            this.btnSave.Name = "btnSave";
+            this.btnSave.Size = new System.Drawing.Size(99, 40);
+            this.btnSave.TabIndex = 5;
+            this.btnSave.Text = "保存";
+            this.btnSave.UseVisualStyleBackColor = true;
+            this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
             // 
-            // button3
+            // btnClose
             // 
-            this.button3.Location = new System.Drawing.Point(486, 365);
-            this.button3.Name = "button3";
-            this.button3.Size = new System.Drawing.Size(99, 40);
-            this.button3.TabIndex = 6;
-            this.button3.Text = "关闭";
-            this.button3.UseVisualStyleBackColor = true;
-            this.button3.Click += new System.EventHandler(this.button3_Click);
+            this.btnClose.Location = new System.Drawing.Point(486, 365);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.Size = new System.Drawing.Size(99, 40);
+            this.btnClose.TabIndex = 6;
+            this.btnClose.Text = "关闭";
+            this.btnClose.UseVisualStyleBackColor = true;
+            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
             // btnData
             // 
@@ -112,7 +112,7 @@ namespace ClientConfig
             this.btnData.TabIndex = 7;
             this.btnData.Text = "保存并同步";
             this.btnData.UseVisualStyleBackColor = true;
-            this.btnData.Click += new System.EventHandler(this.button4_Click);
+            this.btnData.Click += new System.EventHandler(this.btnData_Click);
             // 
             // pb
             // 
@@ -123,15 +123,15 @@ namespace ClientConfig
             this.pb.TabIndex = 8;
             this.pb.Visible = false;
             // 
-            // label3
+            // lbComputerID
             // 
-            this.label3.Location = new System.Drawing.Point(7, 26);
-            this.label3.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(126, 20);
-            this.label3.TabIndex = 9;
-            this.label3.Text = "UniqueCode:";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbComputerID.Location = new System.Drawing.Point(7, 26);
+            this.lbComputerID.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbComputerID.Name = "lbComputerID";
+            this.lbComputerID.Size = new System.Drawing.Size(126, 20);
+            this.lbComputerID.TabIndex = 9;
+            this.lbComputerID.Text = "UniqueCode:";
+            this.lbComputerID.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtComputerID
             // 
@@ -142,15 +142,15 @@ namespace ClientConfig
             this.edtComputerID.TabIndex = 10;
             this.edtComputerID.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.edtComputerID_KeyPress);
             // 
-            // lbUsername
+            // lbPwd
             // 
-            this.lbUsername.Font = new System.Drawing.Font("宋体", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.lbUsername.Location = new System.Drawing.Point(24, 237);
-            this.lbUsername.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.lbUsername.Name = "lbUsername";
-            this.lbUsername.Size = new System.Drawing.Size(354, 26);
-            this.lbUsername.TabIndex = 11;
-            this.lbUsername.Text = "当前windows登录密码(可不填写)";
+            this.lbPwd.Font = new System.Drawing.Font("宋体", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.lbPwd.Location = new System.Drawing.Point(24, 237);
+            this.lbPwd.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbPwd.Name = "lbPwd";
+            this.lbPwd.Size = new System.Drawing.Size(354, 26);
+            this.lbPwd.TabIndex = 11;
+            this.lbPwd.Text = "当前windows登录密码(可不填写)";
             // 
             // edtpwd
             // 
@@ -160,15 +160,15 @@ namespace ClientConfig
             this.edtpwd.Size = new System.Drawing.Size(300, 30);
             this.edtpwd.TabIndex = 12;
             // 
-            // label4
+            // lbUser
             // 
-            this.label4.Location = new System.Drawing.Point(-8, 155);
-            this.label4.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(133, 40);
-            this.label4.TabIndex = 13;
-            this.label4.Text = "当前登录用户:";
-            this.label4.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbUser.Location = new System.Drawing.Point(-8, 155);
+            this.lbUser.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbUser.Name = "lbUser";
+            this.lbUser.Size = new System.Drawing.Size(133, 40);
+            this.lbUser.TabIndex = 13;
+            this.lbUser.Text = "当前登录用户:";
+            this.lbUser.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtuser
             // 
@@ -179,15 +179,15 @@ namespace ClientConfig
             this.edtuser.TabIndex = 14;
             this.edtuser.Text = "10000A";
             // 
-            // label5
+            // lbDomain
             // 
-            this.label5.Location = new System.Drawing.Point(7, 207);
-            this.label5.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label5.Name = "label5";
-            this.label5.Size = new System.Drawing.Size(114, 30);
-            this.label5.TabIndex = 15;
-            this.label5.Text = "域:";
-            this.label5.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbDomain.Location = new System.Drawing.Point(7, 207);
+            this.lbDomain.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbDomain.Name = "lbDomain";
+            this.lbDomain.Size = new System.Drawing.Size(114, 30);
+            this.lbDomain.TabIndex = 15;
+            this.lbDomain.Text = "域:";
+            this.lbDomain.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtdomain
             // 
@@ -221,15 +221,15 @@ namespace ClientConfig
             this.cbBeep.Text = "蜂鸣器响";
             this.cbBeep.UseVisualStyleBackColor = true;
             // 
-            // label6
+            // lbSec
             // 
-            this.label6.Location = new System.Drawing.Point(270, 117);
-            this.label6.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label6.Name = "label6";
-            this.label6.Size = new System.Drawing.Size(159, 30);
-            this.label6.TabIndex = 20;
-            this.label6.Text = "同步时间:";
-            this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbSec.Location = new System.Drawing.Point(270, 117);
+            this.lbSec.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbSec.Name = "lbSec";
+            this.lbSec.Size = new System.Drawing.Size(159, 30);
+            this.lbSec.TabIndex = 20;
+            this.lbSec.Text = "同步时间:";
+            this.lbSec.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtSec
             // 
@@ -253,14 +253,14 @@ namespace ClientConfig
             0,
             0});
             // 
-            // label7
+            // lbSecUnit
             // 
-            this.label7.Location = new System.Drawing.Point(511, 119);
-            this.label7.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label7.Name = "label7";
-            this.label7.Size = new System.Drawing.Size(39, 30);
-            this.label7.TabIndex = 22;
-            this.label7.Text = "秒";
+            this.lbSecUnit.Location = new System.Drawing.Point(511, 119);
+            this.lbSecUnit.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbSecUnit.Name = "lbSecUnit";
+            this.lbSecUnit.Size = new System.Drawing.Size(39, 30);
+            this.lbSecUnit.TabIndex = 22;
+            this.lbSecUnit.Text = "秒";
             // 
             // cbEdit
             // 
@@ -292,68 +292,68 @@ namespace ClientConfig
             0});
             this.edtidlesec.Visible = false;
             // 
-            // label9
+            // lbIdleSecUnit
             // 
-            this.label9.Location = new System.Drawing.Point(250, 299);
-            this.label9.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label9.Name = "label9";
-            this.label9.Size = new System.Drawing.Size(39, 30);
-            this.label9.TabIndex = 29;
-            this.label9.Text = "秒";
-            this.label9.Visible = false;
+            this.lbIdleSecUnit.Location = new System.Drawing.Point(250, 299);
+            this.lbIdleSecUnit.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbIdleSecUnit.Name = "lbIdleSecUnit";
+            this.lbIdleSecUnit.Size = new System.Drawing.Size(39, 30);
+            this.lbIdleSecUnit.TabIndex = 29;
+            this.lbIdleSecUnit.Text = "秒";
+            this.lbIdleSecUnit.Visible = false;
             // 
-            // label8
+            // lbIdleSec
             // 
-            this.label8.Location = new System.Drawing.Point(3, 295);
-            this.label8.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
-            this.label8.Name = "label8";
-            this.label8.Size = new System.Drawing.Size(173, 30);
-            this.label8.TabIndex = 27;
-            this.label8.Text = "刷卡锁屏最小间隔";
-            this.label8.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
-            this.label8.Visible = false;
+            this.lbIdleSec.Location = new System.Drawing.Point(3, 295);
+            this.lbIdleSec.Margin = new System.Windows.Forms.Padding(5, 0, 5, 0);
+            this.lbIdleSec.Name = "lbIdleSec";
+            this.lbIdleSec.Size = new System.Drawing.Size(173, 30);
+            this.lbIdleSec.TabIndex = 27;
+            this.lbIdleSec.Text = "刷卡锁屏最小间隔";
+            this.lbIdleSec.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbIdleSec.Visible = false;
             // 
-            // button1
+            // btnDownEEP
             // 
-            this.button1.Location = new System.Drawing.Point(197, 365);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(101, 40);
-            this.button1.TabIndex = 30;
-            this.button1.Text = "USB同步";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click_1);
+            this.btnDownEEP.Location = new System.Drawing.Point(197, 365);
+            this.btnDownEEP.Name = "btnDownEEP";
+            this.btnDownEEP.Size = new System.Drawing.Size(101, 40);
+            this.btnDownEEP.TabIndex = 30;
+            this.btnDownEEP.Text = "USB同步";
+            this.btnDownEEP.UseVisualStyleBackColor = true;
+            this.btnDownEEP.Click += new System.EventHandler(this.btnDownEEP_Click);
             // 
             // FrmConfig
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(10F, 20F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(597, 428);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnDownEEP);
             this.Controls.Add(this.edtidlesec);
-            this.Controls.Add(this.label9);
-            this.Controls.Add(this.label8);
+            this.Controls.Add(this.lbIdleSecUnit);
+            this.Controls.Add(this.lbIdleSec);
             this.Controls.Add(this.cbEdit);
             this.Controls.Add(this.edtSec);
-            this.Controls.Add(this.label6);
+            this.Controls.Add(this.lbSec);
             this.Controls.Add(this.cbBeep);
             this.Controls.Add(this.cbGroup);
             this.Controls.Add(this.edtdomain);
-            this.Controls.Add(this.label5);
+            this.Controls.Add(this.lbDomain);
             this.Controls.Add(this.edtuser);
-            this.Controls.Add(this.label4);
+            this.Controls.Add(this.lbUser);
             this.Controls.Add(this.edtpwd);
-            this.Controls.Add(this.lbUsername);
+            this.Controls.Add(this.lbPwd);
             this.Controls.Add(this.edtComputerID);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.lbComputerID);
             this.Controls.Add(this.pb);
             this.Controls.Add(this.btnData);
-            this.Controls.Add(this.button3);
-            this.Controls.Add(this.button2);
+            this.Controls.Add(this.btnClose);
+            this.Controls.Add(this.btnSave);
             this.Controls.Add(this.btnTest);
             this.Controls.Add(this.edtAddr);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
-            this.Controls.Add(this.label7);
+            this.Controls.Add(this.lbGroup);
+            this.Controls.Add(this.lbAddr);
+            this.Controls.Add(this.lbSecUnit);
             this.Font = new System.Drawing.Font("宋体", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -369,31 +369,31 @@ namespace ClientConfig
 
         }
 
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label lbAddr;
+        private System.Windows.Forms.Label lbGroup;
         private System.Windows.Forms.TextBox edtAddr;
         private System.Windows.Forms.Button btnTest;
-        private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button btnSave;
+        private System.Windows.Forms.Button btnClose;
         private System.Windows.Forms.Button btnData;
         private System.Windows.Forms.ProgressBar pb;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label lbComputerID;
         private System.Windows.Forms.TextBox edtComputerID;
-        private System.Windows.Forms.Label lbUsername;
+        private System.Windows.Forms.Label lbPwd;
         private System.Windows.Forms.TextBox edtpwd;
-        private System.Windows.Forms.Label label4;
+        private System.Windows.Forms.Label lbUser;
         private System.Windows.Forms.TextBox edtuser;
-        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Label lbDomain;
         private System.Windows.Forms.TextBox edtdomain;
         private System.Windows.Forms.ComboBox cbGroup;
         private System.Windows.Forms.CheckBox cbBeep;
-        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.Label lbSec;
         private System.Windows.Forms.NumericUpDown edtSec;
-        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.Label lbSecUnit;
         private System.Windows.Forms.CheckBox cbEdit;
         private System.Windows.Forms.NumericUpDown edtidlesec;
-        private System.Windows.Forms.Label label9;
-        private System.Windows.Forms.Label label8;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Label lbIdleSecUnit;
+        private System.Windows.Forms.Label lbIdleSec;
+        private System.Windows.Forms.Button btnDownEEP;
     }
 }

@@ -71,7 +71,7 @@ namespace ClientConfig
             cbGroup.Enabled = false;
 
             // Hidden, so the service command below is not reachable from the form.
-            this.button1.Visible = false;
+            this.btnDownEEP.Visible = false;
 
         }
 
@@ -81,20 +81,20 @@ namespace ClientConfig
             {
                 this.Text = "智能卡登录客户端配置";
 
-                label3.Text = "编码:";
-                label1.Text = "网址:";
-                label2.Text = "计算机组:";
-                label6.Text = "同步时间:";
-                label7.Text = "秒";
-                label4.Text = "当前登录用户:";
+                lbComputerID.Text = "编码:";
+                lbAddr.Text = "网址:";
+                lbGroup.Text = "计算机组:";
+                lbSec.Text = "同步时间:";
+                lbSecUnit.Text = "秒";
+                lbUser.Text = "当前登录用户:";
                 cbBeep.Text = "蜂鸣器响";
-                label5.Text = "域:";
-                lbUsername.Text = "当前windows登录密码(可不填写)";
+                lbDomain.Text = "域:";
+                lbPwd.Text = "当前windows登录密码(可不填写)";
                 cbEdit.Text = "修改编码";
                 btnTest.Text = "测试连接";
                 btnData.Text = "保存并同步";
-                button2.Text = "保存";
-                button3.Text = "关闭";
+                btnSave.Text = "保存";
+                btnClose.Text = "关闭";
                 connectok = "连接成功！";
                 connnectfail = "连接失败！";
                 saveok = "保存成功！";
@@ -104,20 +104,20 @@ namespace ClientConfig
             {
                 this.Text = "Card Logon System Client Config";
 
-                label3.Text = "UniqueCode:";
-                label1.Text = "Web:";
-                label2.Text = "PC Group:";
-                label6.Text = "Connect Time:";
-                label7.Text = "s";
-                label4.Text = "User:";
+                lbComputerID.Text = "UniqueCode:";
+                lbAddr.Text = "Web:";
+                lbGroup.Text = "PC Group:";
+                lbSec.Text = "Connect Time:";
+                lbSecUnit.Text = "s";
+                lbUser.Text = "User:";
                 cbBeep.Text = "Beep";
-                label5.Text = "Domain:";
-                lbUsername.Text = "password of user(can be empty)";
+                lbDomain.Text = "Domain:";
+                lbPwd.Text = "password of user(can be empty)";
                 cbEdit.Text = "Edit Unique Code";
                 btnTest.Text = "TestConnect";
                 btnData.Text = "Save and Sync";
-                button2.Text = "Save";
-                button3.Text = "Close";
+                btnSave.Text = "Save";
+                btnClose.Text = "Close";
                 connectok = "Connect OK";
                 connnectfail = "Connect Fail";
                 saveok = "Save OK";
@@ -142,10 +142,9 @@ namespace ClientConfig
         }
 
         /// <summary>
-        /// This handler is wired to btnTest, not to button1. A reply counts as success only if it
-        /// contains an "echo" key.
+        /// A reply counts as success only if it contains an "echo" key.
         /// </summary>
-        private void button1_Click(object sender, EventArgs e)
+        private void btnTest_Click(object sender, EventArgs e)
         {
             CardReg.SetComputerID(edtComputerID.Text.Trim());
             nettransfer.URL = edtAddr.Text.Trim();
@@ -198,7 +197,7 @@ namespace ClientConfig
 
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnSave_Click(object sender, EventArgs e)
         {
             CardReg.SetComputerID(edtComputerID.Text.Trim());
             string url = edtAddr.Text.Trim();
@@ -232,7 +231,7 @@ namespace ClientConfig
             }
         }
 
-        private void button3_Click(object sender, EventArgs e)
+        private void btnClose_Click(object sender, EventArgs e)
         {
             this.Close();
         }
@@ -417,7 +416,7 @@ namespace ClientConfig
         /// deletions, then card downloads. Because deletions run before downloads, a card named on
         /// both server lists ends up present locally.
         /// </summary>
-        private void button4_Click(object sender, EventArgs e)
+        private void btnData_Click(object sender, EventArgs e)
         {
             string url = edtAddr.Text.Trim();
             string groupid = "10000A";
@@ -513,7 +512,7 @@ namespace ClientConfig
                 sc.ExecuteCommand(200);
         }
 
-        private void button1_Click_1(object sender, EventArgs e)
+        private void btnDownEEP_Click(object sender, EventArgs e)
         {
             this.RestartDownEEP();
             MessageBox.Show("指令已发送，等待读卡器结束闪灯");
