@@ -18,38 +18,38 @@ namespace ChangePassword
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Frmmain));
-            this.button1 = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
+            this.btnRefresh = new System.Windows.Forms.Button();
+            this.lbUserName = new System.Windows.Forms.Label();
             this.edtUserName = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lbNewpwd1 = new System.Windows.Forms.Label();
             this.edtNewpwd1 = new System.Windows.Forms.TextBox();
             this.btnChange = new System.Windows.Forms.Button();
-            this.label3 = new System.Windows.Forms.Label();
+            this.lbNewpwd2 = new System.Windows.Forms.Label();
             this.edtNewpwd2 = new System.Windows.Forms.TextBox();
             this.ckCard = new ChangePassword.ConnectionStatusCheckBox();
             this.ckDomain = new ChangePassword.ConnectionStatusCheckBox();
             this.ckServer = new ChangePassword.ConnectionStatusCheckBox();
             this.SuspendLayout();
             // 
-            // button1
+            // btnRefresh
             // 
-            this.button1.Location = new System.Drawing.Point(333, 32);
-            this.button1.Margin = new System.Windows.Forms.Padding(5);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(84, 82);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "重连";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.btnRefresh.Location = new System.Drawing.Point(333, 32);
+            this.btnRefresh.Margin = new System.Windows.Forms.Padding(5);
+            this.btnRefresh.Name = "btnRefresh";
+            this.btnRefresh.Size = new System.Drawing.Size(84, 82);
+            this.btnRefresh.TabIndex = 0;
+            this.btnRefresh.Text = "重连";
+            this.btnRefresh.UseVisualStyleBackColor = true;
+            this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
             // 
-            // label1
+            // lbUserName
             // 
-            this.label1.Location = new System.Drawing.Point(11, 181);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(129, 20);
-            this.label1.TabIndex = 3;
-            this.label1.Text = "我的用户名：";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbUserName.Location = new System.Drawing.Point(11, 181);
+            this.lbUserName.Name = "lbUserName";
+            this.lbUserName.Size = new System.Drawing.Size(129, 20);
+            this.lbUserName.TabIndex = 3;
+            this.lbUserName.Text = "我的用户名：";
+            this.lbUserName.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtUserName
             // 
@@ -59,14 +59,14 @@ namespace ChangePassword
             this.edtUserName.Size = new System.Drawing.Size(178, 30);
             this.edtUserName.TabIndex = 4;
             // 
-            // label2
+            // lbNewpwd1
             // 
-            this.label2.Location = new System.Drawing.Point(12, 231);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(128, 20);
-            this.label2.TabIndex = 5;
-            this.label2.Text = "新密码：";
-            this.label2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbNewpwd1.Location = new System.Drawing.Point(12, 231);
+            this.lbNewpwd1.Name = "lbNewpwd1";
+            this.lbNewpwd1.Size = new System.Drawing.Size(128, 20);
+            this.lbNewpwd1.TabIndex = 5;
+            this.lbNewpwd1.Text = "新密码：";
+            this.lbNewpwd1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtNewpwd1
             // 
@@ -85,16 +85,16 @@ namespace ChangePassword
             this.btnChange.TabIndex = 7;
             this.btnChange.Text = "修改  密码";
             this.btnChange.UseVisualStyleBackColor = true;
-            this.btnChange.Click += new System.EventHandler(this.button2_Click);
+            this.btnChange.Click += new System.EventHandler(this.btnChange_Click);
             // 
-            // label3
+            // lbNewpwd2
             // 
-            this.label3.Location = new System.Drawing.Point(-2, 277);
-            this.label3.Name = "label3";
-            this.label3.Size = new System.Drawing.Size(151, 20);
-            this.label3.TabIndex = 8;
-            this.label3.Text = "重复新密码：";
-            this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+            this.lbNewpwd2.Location = new System.Drawing.Point(-2, 277);
+            this.lbNewpwd2.Name = "lbNewpwd2";
+            this.lbNewpwd2.Size = new System.Drawing.Size(151, 20);
+            this.lbNewpwd2.TabIndex = 8;
+            this.lbNewpwd2.Text = "重复新密码：";
+            this.lbNewpwd2.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             // 
             // edtNewpwd2
             // 
@@ -156,15 +156,15 @@ namespace ChangePassword
             this.ClientSize = new System.Drawing.Size(431, 319);
             this.Controls.Add(this.ckCard);
             this.Controls.Add(this.edtNewpwd2);
-            this.Controls.Add(this.label3);
+            this.Controls.Add(this.lbNewpwd2);
             this.Controls.Add(this.btnChange);
             this.Controls.Add(this.edtNewpwd1);
-            this.Controls.Add(this.label2);
+            this.Controls.Add(this.lbNewpwd1);
             this.Controls.Add(this.edtUserName);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lbUserName);
             this.Controls.Add(this.ckDomain);
             this.Controls.Add(this.ckServer);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnRefresh);
             this.DoubleBuffered = true;
             this.Font = new System.Drawing.Font("宋体", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -183,15 +183,15 @@ namespace ChangePassword
 
         #endregion
 
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnRefresh;
         private ConnectionStatusCheckBox ckServer;
         private ConnectionStatusCheckBox ckDomain;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lbUserName;
         private System.Windows.Forms.TextBox edtUserName;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label lbNewpwd1;
         private System.Windows.Forms.TextBox edtNewpwd1;
         private System.Windows.Forms.Button btnChange;
-        private System.Windows.Forms.Label label3;
+        private System.Windows.Forms.Label lbNewpwd2;
         private System.Windows.Forms.TextBox edtNewpwd2;
         private ConnectionStatusCheckBox ckCard;
     }

@@ -35,11 +35,11 @@ namespace ChangePassword
 
           
 
-            this.label1.Text = (Chinese ? "我的用户名：" : "UserName:");
-            this.label2.Text = (Chinese ? "新密码：" : "NewPassword:");
-            this.label3.Text = (Chinese ? "重复新密码：" : "RepeatPassword:");
+            this.lbUserName.Text = (Chinese ? "我的用户名：" : "UserName:");
+            this.lbNewpwd1.Text = (Chinese ? "新密码：" : "NewPassword:");
+            this.lbNewpwd2.Text = (Chinese ? "重复新密码：" : "RepeatPassword:");
 
-            this.button1.Text = (Chinese ? "重连" : "Refresh"); ;
+            this.btnRefresh.Text = (Chinese ? "重连" : "Refresh"); ;
             this.btnChange.Text = (Chinese ? "修改  密码" : "Change Password");
             
 
@@ -50,7 +50,7 @@ namespace ChangePassword
             this.tipadpwdok = (Chinese ? "密码修改成功！同步数据后，界面会自动关闭" : "Change password ok");
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnRefresh_Click(object sender, EventArgs e)
         {
             btnChange.Enabled = false;
 
@@ -211,7 +211,7 @@ namespace ChangePassword
         string tipadpwdok = "";
 
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnChange_Click(object sender, EventArgs e)
         {
             string pwd = this.edtNewpwd1.Text;
             string pwd1 = this.edtNewpwd2.Text;
@@ -258,7 +258,7 @@ namespace ChangePassword
 
         private void Frmmain_Load(object sender, EventArgs e)
         {
-            button1_Click(sender, e);
+            btnRefresh_Click(sender, e);
         }
 
         private void GetAllDataFromServer()
