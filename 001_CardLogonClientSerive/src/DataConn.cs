@@ -60,11 +60,10 @@ namespace CardLogonClientSerive
             return value == null ? null : value.Replace("'", "''");
         }
 
-        private static byte[] hextobytes(String hex)
+        private static byte[] base64tobytes(String base64)
         {
-            // The stored text is decoded as Base64, whatever the method name says. Text that is
-            // not Base64 throws FormatException.
-            return Convert.FromBase64String(hex);
+            // Text that is not Base64 throws FormatException.
+            return Convert.FromBase64String(base64);
         }
 
 
@@ -114,7 +113,7 @@ namespace CardLogonClientSerive
             {
                 string cnumber =rdr.Field<string>("CardNo");
                 string cardinfo = rdr.Field<string>("CardInfo");
-                byte[] cardinfobyte = hextobytes(cardinfo);
+                byte[] cardinfobyte = base64tobytes(cardinfo);
                 strsql = String.Format(@"update LogonCards set CardInfoByte=@infobyte where CardNo = '{0}'", SqlText(cnumber));
                 using (SQLiteCommand objCmd = new SQLiteCommand(strsql, conn))
                 {
@@ -506,7 +505,7 @@ namespace CardLogonClientSerive
             int iret = 0;
             // Like the other commands, it reopens a connection that an earlier failed command
             // closed, and runs under the lock.
-            byte[] cardinfobyte = hextobytes(CardInfo);
+            byte[] cardinfobyte = base64tobytes(CardInfo);
             string strsql = string.Format(@"update LogonCards set CardInfoByte=@infobyte where CardNo = '{0}'", SqlText(CardNo));
             if (!connected)
                 DBOpen();
@@ -526,30 +525,30 @@ namespace CardLogonClientSerive
         /// <summary>
         /// 取得指定卡的2进制数据
         /// </summary>
-        /// <param name="Cardo"></param>
+        /// <param name="CardNo"></param>
         /// <returns></returns>
-        public byte[] GetCardInfo(string Cardo)
+        public byte[] GetCardInfo(string CardNo)
         {
             StringBuilder strsql = new StringBuilder();
             strsql.Append(@"Select CardInfo from LogonCards where  ");
-            strsql.Append(string.Format(" CardNo='{0}'", SqlText(Cardo)));
+            strsql.Append(string.Format(" CardNo='{0}'", SqlText(CardNo)));
             string value = GetFirstValue(strsql.ToString());
             if (string.IsNullOrEmpty(value))
                 return null;
             // Decodes the text column CardInfo, not CardInfoByte.
-            return hextobytes(value);
+            return base64tobytes(value);
         }
         /// <summary>
         /// 更改卡内容
         /// </summary>
-        /// <param name="Cardo"></param>
+        /// <param name="CardNo"></param>
         /// <param name="CardInfo"></param>
         /// <param name="CardHolder"></param>
-        public void UpdateCardInfo(string Cardo, string CardInfo,string CardHolder)
+        public void UpdateCardInfo(string CardNo, string CardInfo,string CardHolder)
         {
             StringBuilder strsql = new StringBuilder();
             strsql.Append(@"Select count(*) as existcount from LogonCards where  ");
-            strsql.Append(string.Format(" CardNo='{0}'", SqlText(Cardo)));
+            strsql.Append(string.Format(" CardNo='{0}'", SqlText(CardNo)));
             // If the count query fails it yields 0, and the insert branch runs.
             int iexists = GetFirstIntValue(strsql.ToString());
             if (iexists> 0)
@@ -558,29 +557,29 @@ namespace CardLogonClientSerive
                 strsql.Append(@"update LogonCards set ");
                 strsql.Append(string.Format(@"CardHolderName ='{0}',", SqlText(CardHolder)));
                 strsql.Append(string.Format(@"CardInfo ='{0}'", SqlText(CardInfo)));
-                strsql.Append(string.Format(@" where  CardNo ='{0}'", SqlText(Cardo)));
+                strsql.Append(string.Format(@" where  CardNo ='{0}'", SqlText(CardNo)));
                 ExecuteCMD(strsql.ToString());
             }
             else
             {
                 strsql.Clear();
                 strsql.Append(@"insert into LogonCards (CardNo,CardHolderName,CardInfo) ");
-                strsql.Append(string.Format("values('{0}','{1}','{2}') ", SqlText(Cardo), SqlText(CardHolder), SqlText(CardInfo)));
+                strsql.Append(string.Format("values('{0}','{1}','{2}') ", SqlText(CardNo), SqlText(CardHolder), SqlText(CardInfo)));
                 ExecuteCMD(strsql.ToString());
             }
             // Runs after the upsert so the row exists. Text that is not Base64 throws here after
             // the text columns are already saved.
-            UpdateCardInfoByte(Cardo, CardInfo);
+            UpdateCardInfoByte(CardNo, CardInfo);
         }
         /// <summary>
         /// 删除卡
         /// </summary>
-        /// <param name="Cardo"></param>
-        public void DeleteCard(string Cardo)
+        /// <param name="CardNo"></param>
+        public void DeleteCard(string CardNo)
         {
             StringBuilder strsql = new StringBuilder();
             strsql.Append(@"delete from  LogonCards where  ");
-            strsql.Append(string.Format(" CardNo='{0}'", SqlText(Cardo)));
+            strsql.Append(string.Format(" CardNo='{0}'", SqlText(CardNo)));
             ExecuteCMD(strsql.ToString());
         }
 

@@ -230,23 +230,23 @@ namespace ChangePassword
         /// <summary>
         /// 删除卡
         /// </summary>
-        /// <param name="Cardo"></param>
+        /// <param name="CardNo"></param>
         /// <returns></returns>
-        public void DeleteCard(string Cardo)
+        public void DeleteCard(string CardNo)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("delete from  LogonCards where  ");
             sb.Append(" CardNo=@CardNo");
-            ExecuteCMD(sb.ToString(), new SQLiteParameter("@CardNo", Cardo));
+            ExecuteCMD(sb.ToString(), new SQLiteParameter("@CardNo", CardNo));
         }
         /// <summary>
         /// 将Base64字符串转换成字节
         /// </summary>
-        /// <param name="hex"></param>
+        /// <param name="base64"></param>
         /// <returns></returns>
-        private static byte[] hextobytes(string hex)
+        private static byte[] base64tobytes(string base64)
         {
-            byte[] bytes = Convert.FromBase64String(hex);
+            byte[] bytes = Convert.FromBase64String(base64);
             return bytes;
         }
         /// <summary>
@@ -259,7 +259,7 @@ namespace ChangePassword
         {
             //更新二进制数据，与其他命令一样先打开连接并加锁
             int r = 0;
-            byte[] bytes = hextobytes(CardInfo);
+            byte[] bytes = base64tobytes(CardInfo);
             string sql = "update LogonCards set CardInfoByte=@infobyte where CardNo = @CardNo";
 
             r = ExecuteCMD(sql,
@@ -270,16 +270,16 @@ namespace ChangePassword
         /// <summary>
         /// 编辑记录
         /// </summary>
-        /// <param name="Cardo"></param>
+        /// <param name="CardNo"></param>
         /// <param name="CardInfo"></param>
         /// <param name="CardHolder"></param>
         /// <returns></returns>
-        public void UpdateCardInfo(string Cardo, string CardInfo, string CardHolder)
+        public void UpdateCardInfo(string CardNo, string CardInfo, string CardHolder)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("Select count(*) as existcount from LogonCards where  ");
             sb.Append(" CardNo=@CardNo");
-            if (GetFirstIntValue(sb.ToString(), new SQLiteParameter("@CardNo", Cardo)) > 0)
+            if (GetFirstIntValue(sb.ToString(), new SQLiteParameter("@CardNo", CardNo)) > 0)
             {
                 sb.Clear();
                 sb.Append("update LogonCards set ");
@@ -289,7 +289,7 @@ namespace ChangePassword
                 ExecuteCMD(sb.ToString(),
                     new SQLiteParameter("@CardHolder", CardHolder),
                     new SQLiteParameter("@CardInfo", CardInfo),
-                    new SQLiteParameter("@CardNo", Cardo));
+                    new SQLiteParameter("@CardNo", CardNo));
             }
             else
             {
@@ -297,11 +297,11 @@ namespace ChangePassword
                 sb.Append("insert into LogonCards (CardNo,CardHolderName,CardInfo) ");
                 sb.Append("values(@CardNo,@CardHolder,@CardInfo) ");
                 ExecuteCMD(sb.ToString(),
-                    new SQLiteParameter("@CardNo", Cardo),
+                    new SQLiteParameter("@CardNo", CardNo),
                     new SQLiteParameter("@CardHolder", CardHolder),
                     new SQLiteParameter("@CardInfo", CardInfo));
             }
-            UpdateCardInfoByte(Cardo, CardInfo);
+            UpdateCardInfoByte(CardNo, CardInfo);
         }
     }
 }

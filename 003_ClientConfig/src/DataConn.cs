@@ -211,19 +211,19 @@ namespace ClientConfig
         /// <summary>
         /// 删除卡
         /// </summary>
-        /// <param name="Cardo"></param>
-        public void DeleteCard(string Cardo)
+        /// <param name="CardNo"></param>
+        public void DeleteCard(string CardNo)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("delete from  LogonCards where  ");
             //用CardNo区分，不用CPUID
-            sb.Append(string.Format(" CardNo='{0}'", SqlText(Cardo)));
+            sb.Append(string.Format(" CardNo='{0}'", SqlText(CardNo)));
             ExecuteCMD(sb.ToString());
         }
 
-        private static Byte[] hextobytes(string hex)
+        private static Byte[] base64tobytes(string base64)
         {
-            return Convert.FromBase64String(hex);
+            return Convert.FromBase64String(base64);
         }
         /// <summary>
         /// 按卡号更新卡的二进制数据
@@ -233,7 +233,7 @@ namespace ClientConfig
         private int UpdateCardInfoByte(string CardNo, string CardInfo)
         {
             int ret = 0;
-            var infobyte = hextobytes(CardInfo);
+            var infobyte = base64tobytes(CardInfo);
             var sql = "update LogonCards set CardInfoByte=@infobyte where CardNo = @cardno";
 
             //与其他命令一样：连接断开时重新打开，并加锁执行
@@ -256,15 +256,15 @@ namespace ClientConfig
         /// <summary>
         /// 按卡号更新卡的数据，规则是如果该卡不存在于数据库则插入，否则就修改
         /// </summary>
-        /// <param name="Cardo">卡号</param>
+        /// <param name="CardNo">卡号</param>
         /// <param name="CardInfo">卡数据</param>
         /// <param name="CardHolder">卡持有者</param>
-        public void UpdateCardInfo(string Cardo, string CardInfo, string CardHolder)
+        public void UpdateCardInfo(string CardNo, string CardInfo, string CardHolder)
         {
             //首先用CardNo检查，
             StringBuilder sb = new StringBuilder();
             sb.Append("Select count(*) as existcount from LogonCards where  ");
-            sb.Append(string.Format(" CardNo='{0}'", SqlText(Cardo)));
+            sb.Append(string.Format(" CardNo='{0}'", SqlText(CardNo)));
             if (GetFirstIntValue(sb.ToString()) > 0)
             {
                 //更新记录
@@ -272,18 +272,18 @@ namespace ClientConfig
                 sb.Append("update LogonCards set ");
                 sb.Append(string.Format("CardHolderName ='{0}',", SqlText(CardHolder)));
                 sb.Append(string.Format("CardInfo ='{0}'", SqlText(CardInfo)));
-                sb.Append(string.Format(" where  CardNo ='{0}'", SqlText(Cardo)));
+                sb.Append(string.Format(" where  CardNo ='{0}'", SqlText(CardNo)));
                 ExecuteCMD(sb.ToString());
             }
             else
             {
                 sb.Clear();
                 sb.Append("insert into LogonCards (CardNo,CardHolderName,CardInfo) ");
-                sb.Append(string.Format("values('{0}','{1}','{2}') ", SqlText(Cardo), SqlText(CardHolder), SqlText(CardInfo)));
+                sb.Append(string.Format("values('{0}','{1}','{2}') ", SqlText(CardNo), SqlText(CardHolder), SqlText(CardInfo)));
                 ExecuteCMD(sb.ToString());
             }
 
-            UpdateCardInfoByte(Cardo, CardInfo);
+            UpdateCardInfoByte(CardNo, CardInfo);
 
         }
 

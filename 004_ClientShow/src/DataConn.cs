@@ -37,11 +37,11 @@ namespace ClientShow
         }
 
         /// <summary>
-        /// Decodes Base64 despite the name; hex text throws FormatException.
+        /// Text that is not Base64 throws FormatException.
         /// </summary>
-        private static byte[] hextobytes(string hex)
+        private static byte[] base64tobytes(string base64)
         {
-             return Convert.FromBase64String(hex);
+             return Convert.FromBase64String(base64);
         }
 
         /// <summary>
