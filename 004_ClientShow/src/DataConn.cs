@@ -225,10 +225,10 @@ namespace ClientShow
         }
     
         /// <summary>
-        /// Despite the parameter name, the value is matched against StartTime: the booking starting
-        /// when the current one ends. Only the first active row (Status=1) is used.
+        /// The value is matched against StartTime: the booking starting when the current one ends.
+        /// Only the first active row (Status=1) is used.
         /// </summary>
-        public Booking GetBookInfo(string endtime)
+        public Booking GetBookInfo(string starttime)
         {
             Booking book = new Booking();
             // An empty ID is the "not found" marker checked by hasNextBooking.
@@ -236,7 +236,7 @@ namespace ClientShow
             long startValue;
             // Numeric text is bound as a long so it compares as an integer against StartTime; text
             // bound as a string would not match integer-stored values.
-            object startParam = long.TryParse(endtime, out startValue) ? (object)startValue : endtime;
+            object startParam = long.TryParse(starttime, out startValue) ? (object)startValue : starttime;
            DataSet ds= GetQuery("select * from BookingRecord where Status=1 and StartTime = @StartTime", new SQLiteParameter[] { new SQLiteParameter("@StartTime", startParam) });
             try
             {
