@@ -217,7 +217,7 @@ namespace CardLogonClientSerive
     public static string GetReaderSerial()
     {
       byte[] SN = new byte[30];
-      RFIDReader.YW_GetReaderSerial(1, SN);
+      RFIDReader.YW_GetReaderSerial(ReaderID, SN);
       StringBuilder sb = new StringBuilder();
       for (int i = 0; i < 8; i++)
       {
@@ -248,7 +248,7 @@ namespace CardLogonClientSerive
           if (RFIDReader.YW_ReadReaderMemory(ReaderID, 0, 1 + l, configkey) <= 0)
             return key;
         }
-        key = System.Text.Encoding.Unicode.GetString(configkey, 1, (int)l);
+        key = System.Text.Encoding.Unicode.GetString(configkey, 1, l);
 
       }
 
@@ -337,7 +337,7 @@ namespace CardLogonClientSerive
         return false;
 
       //检查设备类型
-      if (RFIDReader.YW_GetReaderNo(1, str) < 0)
+      if (RFIDReader.YW_GetReaderNo(ReaderID, str) < 0)
       {
         CloseReader();
         return false;
@@ -372,10 +372,10 @@ namespace CardLogonClientSerive
 
       if (cardType == 1)//中国身份证模式
       {
-        if (RFIDReader.YW_SearchCardMode(1, 0x42) < 0)
+        if (RFIDReader.YW_SearchCardMode(ReaderID, 0x42) < 0)
           return false;
 
-        if (RFIDReader.YW_ChinaIDV2_RequestCardNo(1, ref uidLen, UID) > 0)
+        if (RFIDReader.YW_ChinaIDV2_RequestCardNo(ReaderID, ref uidLen, UID) > 0)
         {
           return true;
         }
@@ -383,10 +383,10 @@ namespace CardLogonClientSerive
       else
       if (cardType == 2)//15693标签
       {
-        if (RFIDReader.YW_SearchCardMode(1, 0x31) < 0)//搜索15693模式
+        if (RFIDReader.YW_SearchCardMode(ReaderID, 0x31) < 0)//搜索15693模式
           return false;
 
-        if (RFIDReader.YW_ISO15693_Inventory(1, UID, ref uidLen) > 0)
+        if (RFIDReader.YW_ISO15693_Inventory(ReaderID, UID, ref uidLen) > 0)
         {
           return true;
         }
@@ -394,9 +394,9 @@ namespace CardLogonClientSerive
       else//M1
       {
 
-        if (RFIDReader.YW_SearchCardMode(1, 0x41) < 0)
+        if (RFIDReader.YW_SearchCardMode(ReaderID, 0x41) < 0)
           return false;
-        if (RFIDReader.YW_RequestAntiandSelect(1, 0x52, 1, ref tagType, SAK1, ref uidLen, UID) > 0)
+        if (RFIDReader.YW_RequestAntiandSelect(ReaderID, 0x52, 1, ref tagType, SAK1, ref uidLen, UID) > 0)
         {
 
           return true;

@@ -131,9 +131,7 @@ namespace CardLogonClientSerive
         {
             try
             {
-                string strUserName = "";
-                strUserName = Environment.UserName;
-                return strUserName;
+                return Environment.UserName;
             }
             catch
             {

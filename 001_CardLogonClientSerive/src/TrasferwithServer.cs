@@ -77,9 +77,7 @@ namespace CardLogonClientSerive
 
         protected string DataTableToJsonWithJsonNet(DataTable table)
         {
-            string JsonString = string.Empty;
-            JsonString = JsonConvert.SerializeObject(table);
-            return JsonString;
+            return JsonConvert.SerializeObject(table);
 
         }
         public void Start()

@@ -30,7 +30,7 @@ namespace ChangePassword
         public static string GetReaderSerial()
         {
             byte[] readerserial = new byte[30];
-            RFIDReader.YW_GetReaderSerial(1, readerserial);
+            RFIDReader.YW_GetReaderSerial(ReaderID, readerserial);
 
             StringBuilder sb = new StringBuilder();
 
@@ -179,8 +179,8 @@ namespace ChangePassword
             if (!OpenReader())
                 return false;
 
-            RFIDReader.YW_SearchCardMode(1, 0x41);
-            if (RFIDReader.YW_GetReaderNo(1, PICCStyle) < 0)
+            RFIDReader.YW_SearchCardMode(ReaderID, 0x41);
+            if (RFIDReader.YW_GetReaderNo(ReaderID, PICCStyle) < 0)
             {
                 CloseReader();
                 return false;
@@ -216,14 +216,14 @@ namespace ChangePassword
         {
             short nTagType = 0x00;
             byte[] bAtqA = new byte[5]; byte bSnr = 0x00;
-            if (RFIDReader.YW_SearchCardMode(1, 0x41) < 0)
+            if (RFIDReader.YW_SearchCardMode(ReaderID, 0x41) < 0)
                 return false;
-            if (RFIDReader.YW_RequestAntiandSelect(1, 0x26, 0x01, ref nTagType, bAtqA, ref bSnr, UID) > 0) //先搜寻ISO14443A协议的标签
+            if (RFIDReader.YW_RequestAntiandSelect(ReaderID, 0x26, 0x01, ref nTagType, bAtqA, ref bSnr, UID) > 0) //先搜寻ISO14443A协议的标签
                 return true;
 
-            if (RFIDReader.YW_SearchCardMode(1, 0x31) < 0)
+            if (RFIDReader.YW_SearchCardMode(ReaderID, 0x31) < 0)
                 return false;
-            if (RFIDReader.YW_ISO15693_Inventory(1, UID, ref bSnr) > 0) //搜索15693标准标签
+            if (RFIDReader.YW_ISO15693_Inventory(ReaderID, UID, ref bSnr) > 0) //搜索15693标准标签
                 return true;
             return false;
 

@@ -252,25 +252,25 @@ namespace ChangePassword
 
                 Object obj = rkey.GetValue("Edition");
                 if (obj == null)
-                    Edition = (Int32)0;
+                    Edition = 0;
                 else
                     Edition = Convert.ToInt32(obj);
                 obj = rkey.GetValue("OutofTime");
                 if (obj == null)
-                    Method1 = (Int32)0;
+                    Method1 = 0;
                 else
                     Method1 = Convert.ToInt32(obj);
                 obj = rkey.GetValue("CardLeave");
                 if (obj == null)
-                    Method2 = (Int32)0;
+                    Method2 = 0;
                 else
                     Method2 = Convert.ToInt32(obj);
             }
             catch
             {
-                Edition = (Int32)0;
-                Method1 = (Int32)0;
-                Method2 = (Int32)0;
+                Edition = 0;
+                Method1 = 0;
+                Method2 = 0;
             }
             finally
             {

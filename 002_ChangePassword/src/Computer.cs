@@ -140,9 +140,7 @@ namespace ChangePassword
         {
             try
             {
-                string st = "";
-                st = System.Environment.UserName;
-                return st;
+                return System.Environment.UserName;
             }
             catch
             {

@@ -258,14 +258,12 @@ namespace ChangePassword
         private int UpdateCardInfoByte(string CardNo, string CardInfo)
         {
             //更新二进制数据，与其他命令一样先打开连接并加锁
-            int r = 0;
             byte[] bytes = base64tobytes(CardInfo);
             string sql = "update LogonCards set CardInfoByte=@infobyte where CardNo = @CardNo";
 
-            r = ExecuteCMD(sql,
+            return ExecuteCMD(sql,
                 new SQLiteParameter("infobyte", bytes),
                 new SQLiteParameter("@CardNo", CardNo));
-            return r;
         }
         /// <summary>
         /// 编辑记录

@@ -39,7 +39,7 @@ namespace ChangePassword
             this.lbNewpwd1.Text = (Chinese ? "新密码：" : "NewPassword:");
             this.lbNewpwd2.Text = (Chinese ? "重复新密码：" : "RepeatPassword:");
 
-            this.btnRefresh.Text = (Chinese ? "重连" : "Refresh"); ;
+            this.btnRefresh.Text = (Chinese ? "重连" : "Refresh");
             this.btnChange.Text = (Chinese ? "修改  密码" : "Change Password");
             
 

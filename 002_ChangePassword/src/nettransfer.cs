@@ -90,9 +90,7 @@ namespace ChangePassword
 
         public static System.String DataTableToJsonWithJsonNet(System.Data.DataRow table)
         {
-            string jsonString = string.Empty;
-            jsonString = JsonConvert.SerializeObject(table);
-            return jsonString;
+            return JsonConvert.SerializeObject(table);
         }
 
 

@@ -109,9 +109,7 @@ namespace ClientConfig
         {
             try
             {
-                string cpuInfo = "";
-                cpuInfo = Environment.UserName;
-                return cpuInfo;
+                return Environment.UserName;
             }
             catch
             {

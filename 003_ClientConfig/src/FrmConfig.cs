@@ -209,7 +209,7 @@ namespace ClientConfig
 
             // && short-circuits, so the group id is not written when the URL write fails. No other
             // setting is written unless both succeed.
-            if ((CardReg.SetUrl(url)) && (CardReg.SetGroupID(groupid)))
+            if (CardReg.SetUrl(url) && CardReg.SetGroupID(groupid))
             {
                 CardReg.SetBeep(this.cbBeep.Checked ? 1 : 0);
                 CardReg.Setsec((int)edtSec.Value);
@@ -244,7 +244,7 @@ namespace ClientConfig
         private void UPAllRecord(DataConn Conn)
         {
             DataSet data = Conn.GetRecordsWithoutUp();
-            if ((data.Tables.Count > 0))
+            if (data.Tables.Count > 0)
             {
                 nettransfer.URL = CardReg.GetUrl();
                 pb.Maximum = data.Tables[0].Rows.Count;
@@ -261,9 +261,9 @@ namespace ClientConfig
                         string data2 = lr.ToJSON();
                         string resp = nettransfer.UpRecord(data2);
                         Dictionary<string, string> dict = nettransfer.GetDataFromJSON(resp);
-                        if ((dict != null))
+                        if (dict != null)
                         {
-                            if ((dict.ContainsKey("Result")))
+                            if (dict.ContainsKey("Result"))
                             {
                                 if (dict["Result"].Equals("true", StringComparison.OrdinalIgnoreCase))
                                 {
@@ -293,9 +293,9 @@ namespace ClientConfig
         {
             string resp = nettransfer.GetAllCard();
             Dictionary<string, string> dict = nettransfer.GetDataFromJSON(resp);
-            if ((dict != null))
+            if (dict != null)
             {
-                if ((dict.ContainsKey("Result")))
+                if (dict.ContainsKey("Result"))
                 {
                     if (dict["Result"].Equals("true", StringComparison.OrdinalIgnoreCase))
                     {
@@ -323,9 +323,9 @@ namespace ClientConfig
         {
             string resp = nettransfer.GetOneCard(CardNo);
             Dictionary<string, string> dict = nettransfer.GetDataFromJSON(resp);
-            if ((dict != null))
+            if (dict != null)
             {
-                if ((dict.ContainsKey("Result")))
+                if (dict.ContainsKey("Result"))
                 {
                     if (dict["Result"].Equals("true", StringComparison.OrdinalIgnoreCase))
                     {
@@ -345,9 +345,9 @@ namespace ClientConfig
         {
             string resp = nettransfer.GetDeleteCards();
             Dictionary<string, string> dict = nettransfer.GetDataFromJSON(resp);
-            if ((dict != null))
+            if (dict != null)
             {
-                if ((dict.ContainsKey("Result")))
+                if (dict.ContainsKey("Result"))
                 {
                     if (dict["Result"].Equals("true", StringComparison.OrdinalIgnoreCase))
                     {
@@ -385,9 +385,9 @@ namespace ClientConfig
             string resp = nettransfer.GetComputerLock();
             Dictionary<string, string> dict = nettransfer.GetDataFromJSON(resp);
 
-            if ((dict != null))
+            if (dict != null)
             {
-                if ((dict.ContainsKey("Result")))
+                if (dict.ContainsKey("Result"))
                 {
                     if (dict["Result"].Equals("true", StringComparison.OrdinalIgnoreCase))
                     {
@@ -427,7 +427,7 @@ namespace ClientConfig
             this.nowgroupid = GetSelectGroupIDName(out pcgroupname);
 
             // Same rule as the plain save: nothing is synced if either registry write fails.
-            if ((!CardReg.SetUrl(url)) || (!CardReg.SetGroupID(groupid)))
+            if (!CardReg.SetUrl(url) || !CardReg.SetGroupID(groupid))
             {
                 MessageBox.Show(savefail);
                 return;
@@ -508,7 +508,7 @@ namespace ClientConfig
         {
             ServiceController[] scList = ServiceController.GetServices();
             ServiceController sc = scList.FirstOrDefault(service => service.ServiceName == "YOWORFID Logon");
-            if ((sc != null))
+            if (sc != null)
                 sc.ExecuteCommand(200);
         }
 
