@@ -8,7 +8,7 @@ namespace CardLogonClientSerive
         private static string SoftKey = @"Software\YOWORFID\WinLogon\Record";
         private static string WinKey = @"Software\YOWORFID\WinLogon\WinConfig";
         private static string CardKey = @"Software\YOWORFID\WinLogon\Config";
-        private static string LogonOn = @"Software\YOWORFID\WinLogon\Current";
+        private static string CurrentKey = @"Software\YOWORFID\WinLogon\Current";
 
 		#region 
 		public static bool WriteValue_WinConfig(string key, byte[] Data)
@@ -21,7 +21,7 @@ namespace CardLogonClientSerive
 			return WriteValue(key, Data, CardKey);
 		}
 
-		public static bool WriteValue(string CardNo, byte[] Data, string path)
+		public static bool WriteValue(string ValueName, byte[] Data, string path)
 		{
 
 			bool ret = false;
@@ -34,7 +34,7 @@ namespace CardLogonClientSerive
 				key = baseKey.CreateSubKey(path);
 
 				// 然后我们添加一个值并关闭密钥。
-				key.SetValue(CardNo, Data, RegistryValueKind.Binary  );
+				key.SetValue(ValueName, Data, RegistryValueKind.Binary  );
 				ret = true;
 
 			}
@@ -56,7 +56,7 @@ namespace CardLogonClientSerive
             return WriteIntValue(key, Data, WinKey);
         }
 
-        public static bool WriteIntValue(string CardNo, int Data, string path)
+        public static bool WriteIntValue(string ValueName, int Data, string path)
         {
 
             bool ret = false;
@@ -69,7 +69,7 @@ namespace CardLogonClientSerive
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
-                key.SetValue(CardNo, Data, RegistryValueKind.DWord);
+                key.SetValue(ValueName, Data, RegistryValueKind.DWord);
                 ret = true;
 
             }
@@ -87,7 +87,7 @@ namespace CardLogonClientSerive
             return ret;
         }
 
-        public static bool WriteIntValue(string CardNo, ulong Data, string path)
+        public static bool WriteIntValue(string ValueName, ulong Data, string path)
         {
 
             bool ret = false;
@@ -100,7 +100,7 @@ namespace CardLogonClientSerive
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
-                key.SetValue(CardNo, Data, RegistryValueKind.QWord );
+                key.SetValue(ValueName, Data, RegistryValueKind.QWord );
                 ret = true;
 
             }
@@ -118,7 +118,7 @@ namespace CardLogonClientSerive
             return ret;
         }
 
-        public static bool WriteIntValue(string CardNo, uint Data, string path)
+        public static bool WriteIntValue(string ValueName, uint Data, string path)
         {
 
             bool ret = false;
@@ -131,7 +131,7 @@ namespace CardLogonClientSerive
                 key = baseKey.CreateSubKey(path);
 
                 // 然后我们添加一个值并关闭密钥。
-                key.SetValue(CardNo, Data, RegistryValueKind.DWord);
+                key.SetValue(ValueName, Data, RegistryValueKind.DWord);
                 ret = true;
 
             }
@@ -405,7 +405,7 @@ namespace CardLogonClientSerive
             Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             try
             {
-                RegistryKey key = baseKey.CreateSubKey(LogonOn);
+                RegistryKey key = baseKey.CreateSubKey(CurrentKey);
 
                 object obj = key.GetValue("LogonOn");
                 key.Close();
@@ -432,18 +432,18 @@ namespace CardLogonClientSerive
         public static bool SetCurrentCardNo(string CardNo)
         {
 
-            return CardReg.WriteValue("CurrentCardNo", CardNo, LogonOn);
+            return CardReg.WriteValue("CurrentCardNo", CardNo, CurrentKey);
         }
 
         public static bool SetCurrentdt(string dt)
         {
 
-            return CardReg.WriteValue("LogonTime", dt, LogonOn);
+            return CardReg.WriteValue("LogonTime", dt, CurrentKey);
         }
 
         public static bool SetRecordID( int RecordID )
         {
-            return CardReg.WriteIntValue("RecordID", RecordID, LogonOn);
+            return CardReg.WriteIntValue("RecordID", RecordID, CurrentKey);
         }
 
         public static int GetRecordID()
@@ -451,7 +451,7 @@ namespace CardLogonClientSerive
             Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             try
             {
-                RegistryKey key = baseKey.CreateSubKey(LogonOn);
+                RegistryKey key = baseKey.CreateSubKey(CurrentKey);
 
                 object obj = key.GetValue("RecordID");
                 key.Close();
@@ -479,7 +479,7 @@ namespace CardLogonClientSerive
             Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             try
             {
-                RegistryKey key = baseKey.CreateSubKey(LogonOn);
+                RegistryKey key = baseKey.CreateSubKey(CurrentKey);
 
                 object obj = key.GetValue("CurrentCardNo");
                 key.Close();
@@ -510,7 +510,7 @@ namespace CardLogonClientSerive
             Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             try
             {
-                RegistryKey key = baseKey.CreateSubKey(LogonOn);
+                RegistryKey key = baseKey.CreateSubKey(CurrentKey);
 
                 object obj = key.GetValue("LogonTime");
                 key.Close();
@@ -637,7 +637,7 @@ namespace CardLogonClientSerive
             return halt;
         }
 
-        public static void GetValue(out int Edition, out int Method1, out int Method2)
+        public static void GetValue(out int Edition, out int OutofTime, out int CardLeave)
         {
             Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
             try
@@ -657,29 +657,29 @@ namespace CardLogonClientSerive
                 object obj1 = key.GetValue("OutofTime");
                 if (obj1 == null)
                 {
-                    Method1 = 0;
+                    OutofTime = 0;
                 }
                 else
                 {
-                    Method1 = Convert.ToInt32(obj1);
+                    OutofTime = Convert.ToInt32(obj1);
                 }
 
                 object obj2 = key.GetValue("CardLeave");
                 key.Close();
                 if (obj2 == null)
                 {
-                    Method2 = 0;
+                    CardLeave = 0;
                 }
                 else
                 {
-                    Method2 = Convert.ToInt32(obj2);
+                    CardLeave = Convert.ToInt32(obj2);
                 }
             }
             catch
             {
                 Edition = 0;
-                Method1 = 0;
-                Method2 = 0;
+                OutofTime = 0;
+                CardLeave = 0;
             }
             finally
             {

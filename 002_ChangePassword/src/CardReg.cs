@@ -20,7 +20,7 @@ namespace ChangePassword
             return WriteValue(key, Data, CardKey);
         }
 
-        public static bool WriteValue(string CardNo, byte[] Data, string path)
+        public static bool WriteValue(string ValueName, byte[] Data, string path)
         {
             bool result = false;
 
@@ -30,7 +30,7 @@ namespace ChangePassword
             try
             {
                 rkey = HKLM.CreateSubKey(path);
-                rkey.SetValue(CardNo, Data, RegistryValueKind.Binary);
+                rkey.SetValue(ValueName, Data, RegistryValueKind.Binary);
                 result = true;
             }
             catch
@@ -51,7 +51,7 @@ namespace ChangePassword
             return WriteIntValue(key, Data, WinKey);
         }
 
-        public static bool WriteIntValue(string CardNo, Int32 Data, string path)
+        public static bool WriteIntValue(string ValueName, Int32 Data, string path)
         {
             bool result = false;
 
@@ -61,7 +61,7 @@ namespace ChangePassword
             try
             {
                 rkey = HKLM.CreateSubKey(path);
-                rkey.SetValue(CardNo, Data, RegistryValueKind.DWord);
+                rkey.SetValue(ValueName, Data, RegistryValueKind.DWord);
                 result = true;
             }
             catch
@@ -241,7 +241,7 @@ namespace ChangePassword
             }
         }
 
-        public static void GetValue(out int Edition, out int Method1, out int Method2)
+        public static void GetValue(out int Edition, out int OutofTime, out int CardLeave)
         {
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                 Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
@@ -257,20 +257,20 @@ namespace ChangePassword
                     Edition = Convert.ToInt32(obj);
                 obj = rkey.GetValue("OutofTime");
                 if (obj == null)
-                    Method1 = 0;
+                    OutofTime = 0;
                 else
-                    Method1 = Convert.ToInt32(obj);
+                    OutofTime = Convert.ToInt32(obj);
                 obj = rkey.GetValue("CardLeave");
                 if (obj == null)
-                    Method2 = 0;
+                    CardLeave = 0;
                 else
-                    Method2 = Convert.ToInt32(obj);
+                    CardLeave = Convert.ToInt32(obj);
             }
             catch
             {
                 Edition = 0;
-                Method1 = 0;
-                Method2 = 0;
+                OutofTime = 0;
+                CardLeave = 0;
             }
             finally
             {

@@ -28,7 +28,7 @@ namespace ClientConfig
         {
             return WriteValue(key, Data, CardKey);
         }
-        public static bool WriteValue(string CardNo, Byte[] Data, string path)
+        public static bool WriteValue(string ValueName, Byte[] Data, string path)
         {
             var res = false;
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
@@ -37,7 +37,7 @@ namespace ClientConfig
             try
             {
                 rk = HKLM.CreateSubKey(path);
-                rk.SetValue(CardNo, Data, RegistryValueKind.Binary);
+                rk.SetValue(ValueName, Data, RegistryValueKind.Binary);
                 res = true;
             }
             catch
@@ -56,7 +56,7 @@ namespace ClientConfig
         {
             return WriteIntValue(key, Data, WinKey);
         }
-        public static bool WriteIntValue(string CardNo, int Data, string path)
+        public static bool WriteIntValue(string ValueName, int Data, string path)
         {
             bool res = false;
             RegistryKey HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
@@ -65,7 +65,7 @@ namespace ClientConfig
             try
             {
                 rk = HKLM.CreateSubKey(path);
-                rk.SetValue(CardNo, Data, RegistryValueKind.DWord);
+                rk.SetValue(ValueName, Data, RegistryValueKind.DWord);
                 res = true;
             }
             catch
@@ -314,7 +314,7 @@ namespace ClientConfig
                 HKLM.Close();
             }
         }
-        public static void GetValue(out int Edition, out int Method1, out int Method2)
+        public static void GetValue(out int Edition, out int OutofTime, out int CardLeave)
         {
             var HKLM = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine,
                Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32);
@@ -329,20 +329,20 @@ namespace ClientConfig
                     Edition = Convert.ToInt32(o1);
                 Object o2 = rk.GetValue("OutofTime");
                 if (o2 == null)
-                    Method1 = 0;
+                    OutofTime = 0;
                 else
-                    Method1 = Convert.ToInt32(o2);
+                    OutofTime = Convert.ToInt32(o2);
                 Object o3 = rk.GetValue("CardLeave");
                 if (o3 == null)
-                    Method2 = 0;
+                    CardLeave = 0;
                 else
-                    Method2 = Convert.ToInt32(o3);
+                    CardLeave = Convert.ToInt32(o3);
             }
             catch
             {
                 Edition = 0;
-                Method1 = 0;
-                Method2 = 0;
+                OutofTime = 0;
+                CardLeave = 0;
             }
             finally
             {

@@ -29,10 +29,10 @@ namespace ClientShow
 
         }
         /// <summary>
-        /// Stores Data as REG_BINARY named by CardNo under path, creating the key if absent.
+        /// Stores Data as REG_BINARY named by ValueName under path, creating the key if absent.
         /// Returns false on any failure, including lack of rights to write HKLM.
         /// </summary>
-        public static bool WriteValue(string CardNo,byte[] Data,string path)
+        public static bool WriteValue(string ValueName,byte[] Data,string path)
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
@@ -40,7 +40,7 @@ namespace ClientShow
             try
             {
                 myreg_c = OpenLocalMachine.CreateSubKey(path);
-                myreg_c.SetValue(CardNo, Data, RegistryValueKind.Binary);
+                myreg_c.SetValue(ValueName, Data, RegistryValueKind.Binary);
                 rbRtn = true;
             }
             catch
@@ -67,7 +67,7 @@ namespace ClientShow
         /// Same pattern as the binary writer but stores a REG_DWORD, which GetValue(out ...) later
         /// reads back with Convert.ToInt32.
         /// </summary>
-        public static bool WriteIntValue(string CardNo, int Data, string path)
+        public static bool WriteIntValue(string ValueName, int Data, string path)
         {
             bool rbRtn = false;
             RegistryKey OpenLocalMachine = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
@@ -75,7 +75,7 @@ namespace ClientShow
             try
             {
                 myreg_c = OpenLocalMachine.CreateSubKey(path);
-                myreg_c.SetValue(CardNo, Data, RegistryValueKind.DWord);
+                myreg_c.SetValue(ValueName, Data, RegistryValueKind.DWord);
                 rbRtn = true;
             }
             catch
@@ -297,7 +297,7 @@ namespace ClientShow
         /// All three outputs default to 0 when a value is missing; if any read throws, all three
         /// are reset to 0, even ones already read.
         /// </summary>
-        public static void GetValue(out int Edition, out int Method1, out int Method2)
+        public static void GetValue(out int Edition, out int OutofTime, out int CardLeave)
         {
             RegistryKey RootKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, (Environment.Is64BitOperatingSystem) ? RegistryView.Registry64 : RegistryView.Registry32);
 
@@ -320,28 +320,28 @@ namespace ClientShow
                 Object strRegValue1 = reg_c.GetValue("OutofTime");
                 if (strRegValue1== null)
                 {
-                    Method1 = 0;
+                    OutofTime = 0;
                 }
                 else
                 {
-                    Method1 = Convert.ToInt32(strRegValue1);
+                    OutofTime = Convert.ToInt32(strRegValue1);
                 }
 
                 Object strRegValue2 = reg_c.GetValue("CardLeave");
                 if (strRegValue2 == null)
                 {
-                    Method2 = 0;
+                    CardLeave = 0;
                 }
                 else
                 {
-                    Method2 = Convert.ToInt32(strRegValue2);
+                    CardLeave = Convert.ToInt32(strRegValue2);
                 }
             }
             catch
             {
                 Edition = 0;
-                Method1 = 0;
-                Method2 = 0;
+                OutofTime = 0;
+                CardLeave = 0;
             }
             finally
             {
