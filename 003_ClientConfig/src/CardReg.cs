@@ -191,9 +191,9 @@ namespace ClientConfig
                 sec = 30;
             return sec;
         }
-        public static bool SetBeep(int sec)
+        public static bool SetBeep(int beep)
         {
-            return WriteValue_WinConfig("Beep", sec);
+            return WriteValue_WinConfig("Beep", beep);
         }
         public static int GetBeep()
         {
